@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Leaderboard : MonoBehaviour
+{
+   
+    public void Close()
+    {
+        gameObject.SetActive(false);
+    }
+    
+}
