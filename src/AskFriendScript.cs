@@ -17,7 +17,7 @@ public class AskFriendScript : MonoBehaviour
     public string ScreenshotName = "screenshot.png";
     public void AskFriend()
     {
-        var _Utils = new Utils();
+        var _Utils = gameObject.AddComponent<Utils>();
         _Utils.ShareImageTelegram();
 
     }

@@ -23,7 +23,7 @@ public class BonzaGameplayScripts : MonoBehaviour
 
         HintScript.instance.HideMeaningHint();
 
-        if (GameManager.instance.selectedLang == EnumHelpers.Languages.fa)
+        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
         {
             // The level source is picked from selectedLang as it stands before line 36 overwrites
             // it with the player's language for this mode.
@@ -34,7 +34,7 @@ public class BonzaGameplayScripts : MonoBehaviour
             allBonzaLevels = GameManager.instance.LoadBonzaLevels();
         }
 
-        GeneralGameplayScripts.instance.donut = Resources.Load<Donut>((GameManager.instance.player.BonzaModeLang == EnumHelpers.Languages.fa) ? "Prefabs/Tiles/bonza" : "Prefabs/Tiles/bonza-en");
+        GeneralGameplayScripts.instance.donut = Resources.Load<Donut>((GameManager.instance.player.BonzaModeLang == EnumHelpers.Lang.Fa) ? "Prefabs/Tiles/bonza" : "Prefabs/Tiles/bonza-en");
         GeneralGameplayScripts.instance.donutOriginalScale = GeneralGameplayScripts.instance.donut.transform.localScale;
 
         GameManager.instance.selectedLang = GameManager.instance.player.BonzaModeLang;
@@ -49,7 +49,7 @@ public class BonzaGameplayScripts : MonoBehaviour
         List<string> completedLevels = new List<string>();
         // The empty list created above is always replaced here; the player's progress list itself
         // is passed on, not a copy.
-        completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Languages.fa)
+        completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             ? GameManager.instance.player.BonzaModeFaCompletedLevels
             : GameManager.instance.player.BonzaModeEnCompletedLevels;
 
@@ -59,7 +59,7 @@ public class BonzaGameplayScripts : MonoBehaviour
     public void LoadBonzaLevel(int LevelNumber)
     {
         List<string> completedLevels = new List<string>();
-        completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Languages.fa)
+        completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             ? GameManager.instance.player.BonzaModeFaCompletedLevels
             : GameManager.instance.player.BonzaModeEnCompletedLevels;
 

@@ -70,7 +70,7 @@ public class CookieGameplayScripts : MonoBehaviour
 
     void Start()
     {
-        if (GameManager.instance.selectedLang == Language.Persian)
+        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
         {
             allCookieLevels = GameManager.instance.allCookieFaLevels;
         }
@@ -86,7 +86,7 @@ public class CookieGameplayScripts : MonoBehaviour
         GetUsedKeyAnswers();
         levelScript = new CookieLevelScript();
 
-        completedLevelsId = GameManager.instance.selectedLang == Language.Persian ? GameManager.instance.player.CookieModeFaCompletedLevels : GameManager.instance.player.CookieModeEnCompletedLevels;
+        completedLevelsId = GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? GameManager.instance.player.CookieModeFaCompletedLevels : GameManager.instance.player.CookieModeEnCompletedLevels;
 
         LoadLevel();
         SetMusic();

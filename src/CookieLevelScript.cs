@@ -180,7 +180,7 @@ public class CookieLevelScript
 
     public void FinishLevel(CookieLevel level)
     {
-        if (GameManager.instance.selectedLang == Language.Fa)
+        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
         {
             if (!GameManager.instance.player.CookieModeFaCompletedLevels.Contains(level.LevelId))
                 GameManager.instance.player.CookieModeFaCompletedLevels.Add(level.LevelId);

@@ -11,7 +11,7 @@ public class DonutDrag : MonoBehaviour
     /// </summary>
     [HideInInspector] List<Vector3> scales;
 
-    public void Awake() { scales = ScaleHelper.GenerateScales(transform.localScale, 1.3f); }
+    public void Awake() { scales = ScaleHelper.GenerateScales(transform.localScale, 1.3f, 2); }
     public void OnEnable()
     {
         EasyTouch.On_DragStart += EasyTouch_On_DragStart;

@@ -22,21 +22,21 @@ public class DonutGameplayScripts : MonoBehaviour
             instance = this;
         }
 
-        // Patterns and levels are always the DonutMode_1 sets, even when DonutMode_2 is selected.
-        if (GameManager.instance.selectedLang == EnumHelpers.Languages.fa)
+        // Patterns and levels are the sets of the selected Donut mode.
+        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
         {
             allPatterns = GameManager.instance.allFaPatterns;
-            allDonutLevels = GameManager.instance.allDonut1FaLevels;
+            allDonutLevels = GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2 ? GameManager.instance.allDonut2FaLevels : GameManager.instance.allDonut1FaLevels;
         }
         else
         {
-            allPatterns = GameManager.instance.LoadPatterns(EnumHelpers.GameplayModes.DonutMode_1);
-            allDonutLevels = GameManager.instance.LoadDonutLevels(EnumHelpers.GameplayModes.DonutMode_1);
+            allPatterns = GameManager.instance.LoadPatterns(GameManager.instance.selectedMode);
+            allDonutLevels = GameManager.instance.LoadDonutLevels(GameManager.instance.selectedMode);
         }
 
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1)
         {
-            GeneralGameplayScripts.instance.donut = Resources.Load<Donut>((GameManager.instance.player.DonutMode1Lang == EnumHelpers.Languages.fa) ? "Prefabs/Tiles/donut" : "Prefabs/Tiles/donut-en");
+            GeneralGameplayScripts.instance.donut = Resources.Load<Donut>((GameManager.instance.player.DonutMode1Lang == EnumHelpers.Lang.Fa) ? "Prefabs/Tiles/donut" : "Prefabs/Tiles/donut-en");
             GeneralGameplayScripts.instance.donutOriginalScale = GeneralGameplayScripts.instance.donut.transform.localScale;
 
             // This replaces the language chosen before setup with the player's language for this
@@ -45,7 +45,7 @@ public class DonutGameplayScripts : MonoBehaviour
         }
         else
         {
-            GeneralGameplayScripts.instance.donut = Resources.Load<Donut>((GameManager.instance.player.DonutMode2Lang == EnumHelpers.Languages.fa) ? "Prefabs/Tiles/donut" : "Prefabs/Tiles/donut-en");
+            GeneralGameplayScripts.instance.donut = Resources.Load<Donut>((GameManager.instance.player.DonutMode2Lang == EnumHelpers.Lang.Fa) ? "Prefabs/Tiles/donut" : "Prefabs/Tiles/donut-en");
             GeneralGameplayScripts.instance.donutOriginalScale = GeneralGameplayScripts.instance.donut.transform.localScale;
 
             GameManager.instance.selectedLang = GameManager.instance.player.DonutMode2Lang;
@@ -65,13 +65,13 @@ public class DonutGameplayScripts : MonoBehaviour
         // If selectedMode is neither ring mode, an empty progress list is passed.
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1)
         {
-            completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Languages.fa)
+            completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
                 ? GameManager.instance.player.DonutMode1FaCompletedLevels
                 : GameManager.instance.player.DonutMode1EnCompletedLevels;
         }
         else if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
         {
-            completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Languages.fa)
+            completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
                 ? GameManager.instance.player.DonutMode2FaCompletedLevels
                 : GameManager.instance.player.DonutMode2EnCompletedLevels;
         }
@@ -84,13 +84,13 @@ public class DonutGameplayScripts : MonoBehaviour
         List<string> completedLevels = new List<string>();
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1)
         {
-            completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Languages.fa)
+            completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
                 ? GameManager.instance.player.DonutMode1FaCompletedLevels
                 : GameManager.instance.player.DonutMode1EnCompletedLevels;
         }
         else if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
         {
-            completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Languages.fa)
+            completedLevels = (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
                 ? GameManager.instance.player.DonutMode2FaCompletedLevels
                 : GameManager.instance.player.DonutMode2EnCompletedLevels;
         }

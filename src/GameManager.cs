@@ -242,7 +242,7 @@ public class GameManager : MonoBehaviour
 		yield return new WaitForSeconds(0f);
 		if (string.IsNullOrEmpty(player.UserName))
 		{
-			RegisterWebServices.AfterSignUpAction = EnumHelpers.AfterSignUpAction.InitialData;
+			RegisterWebServices.AfterSignUpAction = EnumHelpers.AfterSignUpAction.GetInitialData;
 			RegisterWebServices.AutoSignup();
 		}
 		else if(string.IsNullOrEmpty(playerExtra.UserToken))
@@ -261,10 +261,12 @@ public class GameManager : MonoBehaviour
 		// The saved per-mode languages are held here so that all bundled levels can be loaded from
 		// the "-fa" paths, then restored afterwards.
 		var donut1Lang = player.DonutMode1Lang;
+		var donut2Lang = player.DonutMode2Lang;
 		var bonzaLang = player.BonzaModeLang;
 		var cookieLang = player.CookieModeLang;
 
 		player.DonutMode1Lang = EnumHelpers.Lang.Fa;
+		player.DonutMode2Lang = EnumHelpers.Lang.Fa;
 		player.BonzaModeLang = EnumHelpers.Lang.Fa;
 		player.CookieModeLang = EnumHelpers.Lang.Fa;
 
@@ -276,6 +278,7 @@ public class GameManager : MonoBehaviour
 
 		allFaPatterns = LoadPatterns(EnumHelpers.GameplayModes.DonutMode_1);
 		allDonut1FaLevels = LoadDonutLevels(EnumHelpers.GameplayModes.DonutMode_1);
+		allDonut2FaLevels = LoadDonutLevels(EnumHelpers.GameplayModes.DonutMode_2);
 
 
 		/// BonzaMode
@@ -286,6 +289,7 @@ public class GameManager : MonoBehaviour
 		allCookieFaLevels = LoadCookieLevels();
 
 		player.DonutMode1Lang = donut1Lang;
+		player.DonutMode2Lang = donut2Lang;
 		player.BonzaModeLang = bonzaLang;
 		player.CookieModeLang = cookieLang;
 		SetFilePaths();

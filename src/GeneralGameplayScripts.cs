@@ -108,7 +108,7 @@ public class GeneralGameplayScripts : MonoBehaviour
         GameManager.instance.SetUiElements();
         levelScript = new LevelScript();
         SetGridCellCount();
-        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode || GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
+        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 || GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
         {
             donutGameplayManager.gameObject.SetActive(true);
             // Pop scale used by found-word and finish animations. Bonza pieces use a smaller
@@ -155,7 +155,7 @@ public class GeneralGameplayScripts : MonoBehaviour
     }
     void SetGridCellCount()
     {
-        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode || GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
+        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 || GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
         {
             gridCellCount = 96;
         }

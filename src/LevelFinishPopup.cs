@@ -1,5 +1,6 @@
 using DG.Tweening;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -83,7 +84,7 @@ public class LevelFinishPopup : MonoBehaviour
             }
 
             GameManager.instance.SaveCookieLevelStatus(CookieGameplayScripts.instance.levelScript.currentLevel.LevelNumber,
-                isReallyCorrect, GameManager.instance.selectedLang == EnumHelpers.GameLanguage.Farsi ? "Fa" : "En");
+                isReallyCorrect, GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? "Fa" : "En");
         }
 
         else
@@ -267,7 +268,7 @@ public class LevelFinishPopup : MonoBehaviour
 
     void CheckForDonutLevelsCombine()
     {
-        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 && GameManager.instance.selectedLang == EnumHelpers.GameLanguage.Farsi)
+        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 && GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
         {
             // Zero-based level 369 of Farsi Donut mode 1 moves all Donut mode 2 progress into mode
             // 1's list and empties mode 2's.
@@ -293,7 +294,7 @@ public class LevelFinishPopup : MonoBehaviour
     {
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.CookieMode)
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.GameLanguage.Farsi)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 return GameManager.instance.player.CookieModeFaCompletedLevels.Contains(
                 CookieGameplayScripts.instance.levelScript.currentLevel.LevelId);
@@ -309,7 +310,7 @@ public class LevelFinishPopup : MonoBehaviour
 
         else if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1)
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.GameLanguage.Farsi)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 return GameManager.instance.player.DonutMode1FaCompletedLevels.Contains(GeneralGameplayScripts.instance.
                     levelScript.currentLevel.LevelId);
@@ -326,7 +327,7 @@ public class LevelFinishPopup : MonoBehaviour
 
         else if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.GameLanguage.Farsi)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 return GameManager.instance.player.DonutMode2FaCompletedLevels.Contains(GeneralGameplayScripts.instance.
                     levelScript.currentLevel.LevelId);
@@ -343,7 +344,7 @@ public class LevelFinishPopup : MonoBehaviour
 
         else
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.GameLanguage.Farsi)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 return GameManager.instance.player.BonzaModeFaCompletedLevels.Contains(GeneralGameplayScripts.instance.
                     levelScript.currentLevel.LevelId);

@@ -159,7 +159,7 @@ public class LevelScript
         // 200, and so on), and only if the player has not already commented.
         if ( (levelNumber != 0) && (levelNumber + 1) % 25 == 0 && PlayerPrefs.GetString("cafeBazaarComment") != "true" && (levelNumber + 1) % 4 != 0)
             GeneralGameplayScripts.instance.ShowRatePopup();
-        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 && GameManager.instance.selectedLang == EnumHelpers.LanguageMode.Fa && levelNumber > 369)
+        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 && GameManager.instance.selectedLang == EnumHelpers.Lang.Fa && levelNumber > 369)
         {
             HintScript.instance.HideMeaningHint();
         }
@@ -188,7 +188,7 @@ public class LevelScript
     {
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1)
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.LanguageMode.Fa)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 if (!GameManager.instance.player.DonutMode1FaCompletedLevels.Contains(level.LevelId))
                 {
@@ -206,7 +206,7 @@ public class LevelScript
         }
         else if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.LanguageMode.Fa)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 if (!GameManager.instance.player.DonutMode2FaCompletedLevels.Contains(level.LevelId))
                 {
@@ -223,7 +223,7 @@ public class LevelScript
         }
         else if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.BonzaMode)
         {
-            if (GameManager.instance.selectedLang == EnumHelpers.LanguageMode.Fa)
+            if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
             {
                 if (!GameManager.instance.player.BonzaModeFaCompletedLevels.Contains(level.LevelId))
                 {

@@ -193,7 +193,7 @@ public class LevelTile : MonoBehaviour
         if (!IsLocked)
         {
             // The flag stays unset while the tutorial state is PromptShop.
-            if(PlayerPrefs.GetString("tutorialstate", string.Empty) != "PromptShop")
+            if(PlayerPrefs.GetString("tutorialstate", string.Empty) != "promptShop")
             {
                 GameManager.instance.backToLevelSelect = true;
             }

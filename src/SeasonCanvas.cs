@@ -28,20 +28,20 @@ public class SeasonCanvas : MonoBehaviour
     IEnumerator Show(int levelNumber)
     {
         var index = Mathf.FloorToInt(levelNumber/20f);
-        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutLevel)
+        if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1)
         {
             modeNameText.text = Fa.faConvert("بخش شیرینی");
-            seasonNameText.text = GameManager.instance.selectedLang == EnumHelpers.Languages.Persian ? Fa.faConvert("شروع فصل " + NameHelper.donut1FaSeasons[index]) : Fa.faConvert("شروع فصل " + NameHelper.donut1EnSeasons[index]);
+            seasonNameText.text = GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? Fa.faConvert("شروع فصل " + NameHelper.donut1FaSeasons[index]) : Fa.faConvert("شروع فصل " + NameHelper.donut1EnSeasons[index]);
         }
         else if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.CookieMode)
         {
             modeNameText.text = Fa.faConvert("بخش مربا");
-            seasonNameText.text = GameManager.instance.selectedLang == EnumHelpers.Languages.Persian ? Fa.faConvert("شروع فصل " + NameHelper.cookieFaSeasons[index]) : Fa.faConvert("شروع فصل " + NameHelper.cookieEnSeasons[index]);
+            seasonNameText.text = GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? Fa.faConvert("شروع فصل " + NameHelper.cookieFaSeasons[index]) : Fa.faConvert("شروع فصل " + NameHelper.cookieEnSeasons[index]);
         }
         else if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.BonzaMode)
         {
             modeNameText.text = Fa.faConvert("بخش آبنبات");
-            seasonNameText.text = GameManager.instance.selectedLang == EnumHelpers.Languages.Persian ? Fa.faConvert("شروع فصل " + NameHelper.bonzaFaSeasons[index]) : Fa.faConvert("شروع فصل " + NameHelper.bonzaEnSeasons[index]);
+            seasonNameText.text = GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? Fa.faConvert("شروع فصل " + NameHelper.bonzaFaSeasons[index]) : Fa.faConvert("شروع فصل " + NameHelper.bonzaEnSeasons[index]);
         }
         
         container.SetActive(true);

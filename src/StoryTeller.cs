@@ -119,14 +119,14 @@ public class StoryTeller : MonoBehaviour
     IEnumerator SetParts()
     {
         titleText.GetComponent<TextFade>().FadeIn();
-        titleText.text = faConvert($"قسمت {currentNode.EpisodeNumber} \n{currentNode.Title}");
+        titleText.text = Fa.faConvert($"قسمت {currentNode.EpisodeNumber} \n{currentNode.Title}");
 
         placeText.GetComponent<TextFade>().FadeIn();
         // The literal "none" marks an absent place or time and shows as empty text.
-        placeText.text = currentNode.Place != "none" ? faConvert(currentNode.Place) : string.Empty;
+        placeText.text = currentNode.Place != "none" ? Fa.faConvert(currentNode.Place) : string.Empty;
 
         timeText.GetComponent<TextFade>().FadeIn();
-        timeText.text = currentNode.Time != "none" ? faConvert(currentNode.Time) : string.Empty;
+        timeText.text = currentNode.Time != "none" ? Fa.faConvert(currentNode.Time) : string.Empty;
 
         // The tap button and bubble are wired only after this delay, so the title, place and time
         // fade in before dialog can be tapped.
@@ -166,7 +166,7 @@ public class StoryTeller : MonoBehaviour
         charactersLMR[(int)dialog.LMR].gameObject.SetActive(true);
         charactersLMR[(int)dialog.LMR].enabled = true;
 
-        charactersLMRNameText[(int)dialog.LMR].text = faConvert(dialog.CharacterNameFa);
+        charactersLMRNameText[(int)dialog.LMR].text = Fa.faConvert(dialog.CharacterNameFa);
 
         var character = allcharactersPos[(int)dialog.Character];
 
@@ -178,7 +178,7 @@ public class StoryTeller : MonoBehaviour
             charactersLMR[(int)dialog.LMR].enabled = false;
 
         // Set the bubble
-        bubbleText.text = faConvert(dialog.Text.Replace("&", "\n"));
+        bubbleText.text = Fa.faConvert(dialog.Text.Replace("&", "\n"));
 
         if (dialog.SFX != DialogEnums.SFX.none)
         {

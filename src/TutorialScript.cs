@@ -81,7 +81,7 @@ public class TutorialScript : MonoBehaviour
     {
         // LevelNumber is zero-based here, so case 0 runs the level 1 tutorial and case 20 runs
         // level 21. The numbers in tutorialLevelNumbers are one-based.
-        if (currentLevel.LevelType == EnumHelpers.GameplayModes.DonutMode)
+        if (currentLevel.LevelType == EnumHelpers.GameplayModes.DonutMode_1)
         {
             switch (currentLevel.LevelNumber)
             {
@@ -156,7 +156,7 @@ public class TutorialScript : MonoBehaviour
     //each level type has a specific finish tutorial, these functions load them from their specific scripts
     public void CheckForTutorialLevelFinish(GeneralLevel currentLevel)
     {
-        if (currentLevel.LevelType == EnumHelpers.GameplayModes.DonutMode)
+        if (currentLevel.LevelType == EnumHelpers.GameplayModes.DonutMode_1)
         {
             switch (currentLevel.LevelNumber)
             {

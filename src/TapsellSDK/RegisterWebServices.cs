@@ -132,7 +132,7 @@ public class WebServiceRepository
     /// <summary>
     /// Every endpoint path is appended to this root, so changing it moves all services at once.
     /// </summary>
-    static string baseUrl = "https://arvandgames.com/baklava";
+    static string baseUrl = Environment.GetEnvironmentVariable("VAJEYAB_SERVER") ?? "https://arvandgames.com/baklava";
     /// <summary>
     /// Names used to look up endpoints; note that SignUp maps to the Account/Register path.
     /// </summary>

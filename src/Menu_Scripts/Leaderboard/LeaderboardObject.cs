@@ -2,7 +2,7 @@
  * Fills one leaderboard row from a LeaderboardUser, passing rank, name and score through faConvert
  * and tinting the row when the entry is the current player.
  */
-using System.Collections.Fa;
+using System.Collections;
 using BaseClassLibrary.Models.Common;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,19 @@
+// The game's prize popup (missing from the first commit): PopupManager shows it; its claim button pays the coins.
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ClaimPrizePopup : MonoBehaviour
+{
+    public int coinCount;
+    public Text description;
+
+    public void ClaimPrize()
+    {
+        GameManager.instance.player.CoinCount += coinCount;
+        GameManager.instance.player.Save();
+        GameManager.instance.PlayGetCoinClip();
+        GameManager.instance.SetUiElements();
+        coinCount = 0;
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,23 @@
+// The game's IndexOf extension (missing from the first commit): the index of the first item that matches.
+using System;
+using System.Collections.Generic;
+
+public static class EnumerableExtensions
+{
+    /// <summary>
+    /// Returns the index of the first item for which predicate is true, or -1 when none is.
+    /// </summary>
+    public static int IndexOf<T>(this IEnumerable<T> source, Func<T, bool> predicate)
+    {
+        int index = 0;
+        foreach (var item in source)
+        {
+            if (predicate(item))
+            {
+                return index;
+            }
+            index++;
+        }
+        return -1;
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for the OneSignal push SDK: initialisation keeps the handler; no notification ever arrives.
+public class OneSignal
+{
+    public enum OSInFocusDisplayOption
+    {
+        None,
+        InAppAlert,
+        Notification
+    }
+
+    public delegate void NotificationOpened(OSNotificationOpenedResult result);
+
+    public static OSInFocusDisplayOption inFocusDisplayType;
+
+    public static UnityBuilder StartInit(string appId, string googleProjectNumber = null)
+    {
+        return new UnityBuilder { appId = appId };
+    }
+
+    public class UnityBuilder
+    {
+        public string appId;
+        public NotificationOpened notificationOpenedDelegate;
+
+        public UnityBuilder HandleNotificationOpened(NotificationOpened handler)
+        {
+            notificationOpenedDelegate = handler;
+            return this;
+        }
+
+        public void EndInit()
+        {
+        }
+    }
+}
+
+public class OSNotificationOpenedResult
+{
+}
+
+namespace OneSignalPush.MiniJSON
+{
+    // Marker so the namespaces OneSignalPush and OneSignalPush.MiniJSON that src imports exist.
+    internal static class Json
+    {
+    }
+}
