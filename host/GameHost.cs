@@ -1,4 +1,4 @@
-// The host's frame loop and typed commands: call, drag, key, wait, show, quit.
+// The host's frame loop and typed commands: call, drag, key, wait, show, load, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -27,6 +27,10 @@ public class GameHost
         EngineLoop.Build(Prefabs.Register);
         SceneManager.RegisterScene("SplashScreen", SplashScreenScene.Build);
         SceneManager.RegisterScene("MainMenu", MainMenuScene.Build);
+        SceneManager.RegisterScene("Gameplay", GameplayScene.Build);
+        SceneManager.RegisterScene("CookieMode", CookieModeScene.Build);
+        SceneManager.RegisterScene("OnlineGameplay", OnlineGameplayScene.Build);
+        SceneManager.RegisterScene("JellyGameplay", JellyGameplayScene.Build);
         SceneManager.LoadSceneAsync("SplashScreen");
         EngineLoop.RunFrame();
     }
@@ -47,6 +51,7 @@ public class GameHost
                 case "drag": Drag(words.Skip(1).ToList()); break;
                 case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); EngineLoop.RunFrame(); break;
                 case "wait": Wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f); break;
+                case "load": SceneManager.LoadSceneAsync(words[1]); EngineLoop.RunFrame(); break;
                 case "show": output.Write(Show()); break;
                 case "quit": quit = true; break;
                 default: output.WriteLine("unknown command: " + words[0]); break;

@@ -9,8 +9,8 @@ using UnityEngine;
 
 public static class SceneKit
 {
-    /// <summary>Finds or makes the object at a slash path under a root (or at the scene's root).</summary>
-    public static GameObject Obj(string path, GameObject root = null, bool active = true)
+    /// <summary>Finds or makes the object at a slash path under a root (or at the scene's root); sets its state when given.</summary>
+    public static GameObject Obj(string path, GameObject root = null, bool? active = null)
     {
         Transform parent = root == null ? null : root.transform;
         GameObject go = null;
@@ -21,17 +21,21 @@ public static class SceneKit
                 : parent.Cast<Transform>().Select(t => t.gameObject).FirstOrDefault(o => o.name == name);
             if (go == null)
             {
-                go = new GameObject(name);
+                go = new GameObject(name) { placeholder = true };
+                go.AddComponent<RectTransform>();
                 go.transform.SetParent(parent, false);
             }
             parent = go.transform;
         }
-        go.SetActive(active);
+        if (active.HasValue)
+        {
+            go.SetActive(active.Value);
+        }
         return go;
     }
 
     /// <summary>Puts a component on the object at a path (made if missing).</summary>
-    public static T Add<T>(string path, GameObject root = null, bool active = true) where T : Component
+    public static T Add<T>(string path, GameObject root = null, bool? active = null) where T : Component
     {
         var go = Obj(path, root, active);
         return go.GetComponent<T>() ?? go.AddComponent<T>();

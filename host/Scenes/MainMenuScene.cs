@@ -1,12 +1,122 @@
-// Scene builder: MainMenu.
+// Scene builder: MainMenu. The home, shop and leaderboard tabs, mode select, level select and the
+// menu's popups; panels whose OnEnable does the work start inactive.
 using UnityEngine;
 using UnityEngine.UI;
+using UPersian.Components;
+using Popup_Scripts;
 using static SceneKit;
 
 public static class MainMenuScene
 {
     public static void Build()
     {
+        var camera = Add<Camera>("Main Camera");
+        camera.gameObject.tag = "MainCamera";
+
+        var menu = Add<MainMenuScript>("MainMenuScript");
+        Add<SwipeMenuScript>("MainMenuScript");
+        menu.homeTabPosition = new Vector3(0, 0, -10);
+        menu.shopTabPosition = new Vector3(-8, 0, -10);
+        menu.leaderboardTabPosition = new Vector3(8, 0, -10);
+        menu.mainMenu = Obj("Canvas/MainMenu");
+        menu.txtCoinCount = Add<Text>("Canvas/TopBar/CoinCount");
+        menu.txtStarCount = Add<Text>("Canvas/TopBar/StarCount");
+        menu.tabloValuesText = Add<Text>("Canvas/MainMenu/StatsBoard");
+        Add<Button>("Canvas/MainMenu/PlayButton");
+        menu.soundButton = Add<Button>("Canvas/MainMenu/SoundButton");
+        Add<Image>("Canvas/MainMenu/SoundButton");
+        menu.homeButton = Add<Button>("Canvas/Tabs/HomeButton");
+        menu.shopButton = Add<Button>("Canvas/Tabs/ShopButton");
+        menu.leaderboardButton = Add<Button>("Canvas/Tabs/LeaderboardButton");
+        menu.loadingPanel = Obj("Canvas/Loading", null, false);
+        menu.callToActionShop = Obj("Canvas/CallToActionShop", null, false);
+        menu.callToActionShopText = Add<Text>("Canvas/CallToActionShop/Text");
+        menu.onlineMenu = Obj("Canvas/OnlineMenu", null, false);
+
+        // Mode select with its locks, and level select above it.
+        menu.modeSelect = Obj("Canvas/ModeSelect", null, false);
+        Add<ModeSelectScripts>("Canvas/ModeSelect");
+        var locks = Add<LockScript>("Canvas/ModeSelect/Locks");
+        foreach (var mode in new[] { "Donut1", "Donut2", "Bonza", "Cookie", "Jelly" })
+        {
+            Set(locks, mode + "_Lock", Obj("Canvas/ModeSelect/Locks/" + mode + "_Lock"));
+            if (mode != "Jelly")
+            {
+                Set(locks, mode + "_Lock_Star", Add<Text>("Canvas/ModeSelect/Locks/" + mode + "_Lock/Stars"));
+            }
+        }
+        menu.topStarBox = Obj("Canvas/ModeSelect/TopStarBox");
+        menu.notEnoughStarsPanel = Obj("Canvas/ModeSelect/NotEnoughStars", null, false);
+        menu.notEnoughStarsText = Add<Text>("Canvas/ModeSelect/NotEnoughStars/Text");
+        menu.coinNeededButtonText = Add<Text>("Canvas/ModeSelect/NotEnoughStars/UnlockButton/Text");
+        menu.unlockModeButton = Add<Button>("Canvas/ModeSelect/NotEnoughStars/UnlockButton");
+        menu.levelSelectPanel = Obj("Canvas/LevelSelect", null, false);
+        var levels = Add<LevelSelectManager>("Canvas/LevelSelect");
+        levels.levelTile = Prefabs.levelTile;
+        levels.levelTilesContainer = Obj("Canvas/LevelSelect/Tiles");
+        levels.modeNameText = Add<Text>("Canvas/LevelSelect/ModeName");
+        levels.seasonNumberText = Add<Text>("Canvas/LevelSelect/SeasonNumber");
+        levels.seasonNameText = Add<Text>("Canvas/LevelSelect/SeasonName");
+        levels.SeasonCountText = Add<Text>("Canvas/LevelSelect/SeasonCount");
+
+        // Leaderboard tab, sign-up and login.
+        menu.leaderboardPopup = Obj("Canvas/Leaderboard", null, false);
+        var board = Add<LeaderboardScript>("Canvas/Leaderboard");
+        board.LBObject = Prefabs.leaderboardRow;
+        board.container = Obj("Canvas/Leaderboard/Rows");
+        board.loadingText = Add<Text>("Canvas/Leaderboard/Loading");
+        board.loadingText.text = "...";
+        menu.signupPopup = Obj("Canvas/SignupPopup", null, false);
+        var signup = Add<SignupPopup>("Canvas/SignupPopup");
+        signup.usernameText = Add<RtlText>("Canvas/SignupPopup/UserName");
+        signup.passwordText = Add<RtlText>("Canvas/SignupPopup/Password");
+        signup.referralText = Add<RtlText>("Canvas/SignupPopup/ReferralCode");
+        signup.errorText = Add<Text>("Canvas/SignupPopup/Error");
+        menu.loginPopup = Obj("Canvas/LoginPopup", null, false);
+        var login = Add<LoginPopup>("Canvas/LoginPopup");
+        login.usernameText = Add<RtlText>("Canvas/LoginPopup/UserName");
+        login.passwordText = Add<RtlText>("Canvas/LoginPopup/Password");
+        login.errorText = Add<Text>("Canvas/LoginPopup/Error");
+
+        // Popups.
+        var popups = Add<PopupManager>("PopupManager");
+        popups.allLevelsFinishedPanel = Obj("Canvas/AllLevelsFinished", null, false);
+        popups.claimPrizePopup = Add<ClaimPrizePopup>("Canvas/ClaimPrizePopup", null, false);
+        popups.claimPrizePopup.description = Add<Text>("Canvas/ClaimPrizePopup/Description");
+        popups.prizeListPopup = Add<PrizeListPopup>("Canvas/PrizeListPopup", null, false);
+        popups.referralEntryPopup = Add<ReferralEntryPopup>("Canvas/ReferralEntryPopup", null, false);
+        popups.referralEntryPopup.referralText = Add<RtlText>("Canvas/ReferralEntryPopup/ReferralCode");
+        Add<SorryPopup>("Canvas/SorryPopup", null, false).sorryText = Add<Text>("Canvas/SorryPopup/Text");
+
+        // Shop tab, coins and the spider's gift.
+        Add<ShopScript>("ShopScript");
+        Add<ShopProducts>("Canvas/Shop");
+        var coins = Add<CoinBoxScript>("Canvas/TopBar/CoinBox");
+        coins.coinText = menu.txtCoinCount;
+        var quickShop = Add<QuickShopScript>("Canvas/QuickShop");
+        coins.quickShop = quickShop.gameObject;
+        quickShop.quickShopFirstTimePanel = Obj("Canvas/QuickShop/FirstTime", null, false);
+        quickShop.quickShopNormalPanel = Obj("Canvas/QuickShop/Normal", null, false);
+        quickShop.gameObject.SetActive(false);
+        Add<OfferScript>("Offer");
+        Add<Button>("Canvas/Spider", null, false);
+        var spider = Add<SpiderScript>("Canvas/Spider", null, false);
+        spider.spiderPanel = Obj("Canvas/Spider/Panel", null, false);
+        spider.present = Obj("Canvas/Spider/Present", null, false);
+        Add<TimeManager>("TimeManager");
+
+        // Story, avatar, sharing and the tutorial.
+        Add<StoryTeller>("Canvas/Story");
+        Add<Avatar>("Avatar");
+        var items = Add<AvatarItemsContainer>("Canvas/Avatar/Items");
+        items.avatarPart = Prefabs.avatarPart;
+        Add<AskFriendScript>("Canvas/MainMenu/AskFriend");
+        var tutorial = Add<TutorialScript>("Tutorial");
+        tutorial.tutorialPanel = Obj("Canvas/Tutorial", null, false);
+        tutorial.BubbleText = Add<Text>("Canvas/Tutorial/Bubble");
+        tutorial.shopButton = menu.shopButton;
+        tutorial.homeButton = menu.homeButton;
+        tutorial.leaderBoardButton = menu.leaderboardButton;
         FillAll();
     }
 }

@@ -387,7 +387,7 @@ namespace UnityEngine
 
         private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            GameObject g = new GameObject(source.name) { active = source.active, tag = source.tag };
+            GameObject g = new GameObject(source.name) { active = source.active, tag = source.tag, placeholder = source.placeholder };
             if (source.transform is RectTransform)
                 g.transform.BecomeRect();
             map[source] = g;

@@ -85,6 +85,12 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
 
+        /// <summary>
+        /// Host-facing: an object the host built in place of one set up in the editor. Asked for an
+        /// engine or plugin component it lacks, it gets one, as the editor's object would have had.
+        /// </summary>
+        public bool placeholder;
+
         public GameObject() : this("New Game Object")
         {
         }
@@ -133,6 +139,9 @@ namespace UnityEngine
             foreach (Component c in components)
                 if (c is T t && !c.destroyed)
                     return t;
+            Type type = typeof(T);
+            if (placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly.GetName().Name != "Game")
+                return (T)(object)AddComponent(type);
             return default(T);
         }
 

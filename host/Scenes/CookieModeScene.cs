@@ -1,0 +1,17 @@
+// Scene builder: CookieMode, with the prefabs its scripts load or instantiate.
+using UnityEngine;
+using UnityEngine.UI;
+using static SceneKit;
+
+public static class CookieModeScene
+{
+    public static void Build()
+    {
+        FillAll();
+    }
+
+    /// <summary>Runs inside Prefabs.Register.</summary>
+    public static void RegisterPrefabs()
+    {
+    }
+}
