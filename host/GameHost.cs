@@ -120,6 +120,10 @@ public class GameHost
         {
             return Find(text);
         }
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            return Find(text).GetComponent(type);
+        }
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 
@@ -150,8 +154,8 @@ public class GameHost
         var text = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");
         foreach (var go in EngineLoop.Objects.Where(o => o.activeInHierarchy))
         {
-            var label = go.GetComponent<UnityEngine.UI.Text>();
-            var mesh = go.GetComponent<TMPro.TMP_Text>();
+            var label = (UnityEngine.UI.Text)go.GetComponent(typeof(UnityEngine.UI.Text));
+            var mesh = (TMPro.TMP_Text)go.GetComponent(typeof(TMPro.TMP_Text));
             string shown = label != null ? label.text : mesh != null ? mesh.text : null;
             if (!string.IsNullOrEmpty(shown))
             {
