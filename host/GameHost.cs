@@ -1,4 +1,4 @@
-// The host's frame loop and typed commands: call, drag, key, wait, show, load, quit.
+// The host's frame loop and typed commands: call, type, drag, key, wait, show, load, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -51,6 +51,7 @@ public class GameHost
                 case "drag": Drag(words.Skip(1).ToList()); break;
                 case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); EngineLoop.RunFrame(); break;
                 case "wait": Wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f); break;
+                case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
                 case "load": SceneManager.LoadSceneAsync(words[1]); EngineLoop.RunFrame(); break;
                 case "show": output.Write(Show()); break;
                 case "quit": quit = true; break;
@@ -125,6 +126,22 @@ public class GameHost
             return Find(text).GetComponent(type);
         }
         return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>Types text into a field, as the phone's keyboard would.</summary>
+    public void Type(string field, string text)
+    {
+        var go = Find(field);
+        var input = (UnityEngine.UI.InputField)go.GetComponent(typeof(UnityEngine.UI.InputField));
+        if (input != null)
+        {
+            input.text = text;
+        }
+        else
+        {
+            go.GetComponent<UnityEngine.UI.Text>().text = text;
+        }
+        EngineLoop.RunFrame();
     }
 
     /// <summary>Drags a finger through named objects or x,y points.</summary>

@@ -17,6 +17,7 @@ public static class Prefabs
         levelTile.levelNumberText = Add<Text>("Number", levelTile.gameObject);
         levelTile.unlockGameObject = Obj("Unlock", levelTile.gameObject, false);
         leaderboardRow = Make<LeaderboardObject>("LeaderboardRow");
+        leaderboardRow.gameObject.AddComponent<Image>();
         avatarPart = Make<AvatarPart>("AvatarPart");
         Add<Button>("AvatarPart", avatarPart.gameObject);
         Fill(levelTile);

@@ -6,6 +6,7 @@ public class StartTests : GameTest
     [Fact]
     public void SplashLoadsTheMainMenuWithLevelsAndSavesThePlayer()
     {
+        int users = Server.Users.Count;
         StartGame();
         var screen = GameHost.Show();
         Assert.StartsWith("scene MainMenu", screen);
@@ -20,6 +21,6 @@ public class StartTests : GameTest
         StartGame();
         Assert.Equal(clientCode, GameManager.instance.CheckClientCode());
         Assert.StartsWith("User@", GameManager.instance.player.UserName);
-        Assert.Single(Server.Users);
+        Assert.Equal(users + 1, Server.Users.Count);
     }
 }

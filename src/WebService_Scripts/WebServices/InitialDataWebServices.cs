@@ -1,7 +1,8 @@
 /*
  * Fetches the data the server keeps for the player at each start: the referral coins friends
  * earned for the player, and whether the account is new. Coins owed raise PopupManager's prize
- * flag (shown on its next OnEnable); a new account is offered the referral code entry popup.
+ * flag (shown on its next OnEnable, or at once if the menu is up); a new account is offered the
+ * referral code entry popup.
  */
 using System.Collections.Generic;
 using Baklava.Web.Models.Input;
@@ -36,6 +37,12 @@ namespace WebService_Scripts.WebServices
                     {
                         result = initialData;
                         PopupManager.isReferralPrize = true;
+                        // The menu may be up already (its OnEnable has run): its OnEnable shows the prize now.
+                        if (PopupManager.instance != null && PopupManager.instance.isActiveAndEnabled)
+                        {
+                            PopupManager.instance.enabled = false;
+                            PopupManager.instance.enabled = true;
+                        }
                     }
                     if (initialData.IsNewUser)
                     {
