@@ -1,4 +1,4 @@
-// The host's frame loop and typed commands: call, type, drag, key, wait, show, load, quit.
+// The host's frame loop and typed commands: call, tap, type, drag, key, wait, show, load, quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -51,6 +51,7 @@ public class GameHost
                 case "drag": Drag(words.Skip(1).ToList()); break;
                 case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); EngineLoop.RunFrame(); break;
                 case "wait": Wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f); break;
+                case "tap": Tap(words[1]); break;
                 case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
                 case "load": SceneManager.LoadSceneAsync(words[1]); EngineLoop.RunFrame(); break;
                 case "show": output.Write(Show()); break;
@@ -88,8 +89,8 @@ public class GameHost
             objectName = scriptName.Substring(0, slash);
             scriptName = scriptName.Substring(slash + 1);
         }
-        var script = EngineLoop.Objects.Where(o => o.activeInHierarchy && (objectName == null || o.name == objectName || PathOf(o).EndsWith(objectName)))
-            .Select(o => o.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == scriptName))
+        var holders = objectName == null ? EngineLoop.Objects.Where(o => o.activeInHierarchy) : FindAll(objectName);
+        var script = holders.Select(o => o.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == scriptName))
             .FirstOrDefault(c => c != null);
         if (script == null)
         {
@@ -154,10 +155,24 @@ public class GameHost
         Wait(0.1f);
     }
 
+    /// <summary>The active object of that name or path end; `name#N` is the N-th of several alike.</summary>
     public static GameObject Find(string name)
     {
-        return EngineLoop.Objects.FirstOrDefault(o => o.activeInHierarchy && (o.name == name || PathOf(o).EndsWith("/" + name)))
-            ?? throw new Exception("no active object " + name);
+        return FindAll(name).FirstOrDefault() ?? throw new Exception("no active object " + name);
+    }
+
+    static IEnumerable<GameObject> FindAll(string name)
+    {
+        int hash = name.LastIndexOf('#');
+        var found = EngineLoop.Objects.Where(o => o.activeInHierarchy && (o.name == name.Split('#')[0] || PathOf(o).EndsWith("/" + name.Split('#')[0])));
+        return hash < 0 ? found : found.Skip(int.Parse(name.Substring(hash + 1)) - 1).Take(1);
+    }
+
+    /// <summary>Taps a button: runs what its onClick holds.</summary>
+    public void Tap(string button)
+    {
+        Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        EngineLoop.RunFrame();
     }
 
     public static string PathOf(GameObject go)

@@ -497,9 +497,9 @@ public class GameManager : MonoBehaviour
 
 		// Every mode other than Donut 1 records its count as the mode 2 level count.
 		if (mode == EnumHelpers.GameplayModes.DonutMode_1)
-			LevelSelectManager.donut1FaLevelcount = levels.Count;
+			LevelSelectManager.donut1FaLevelcount = donut1LevelsJsonPath.EndsWith("-fa") ? levels.Count : LevelSelectManager.donut1FaLevelcount;
 		else
-			LevelSelectManager.donut2FaLevelcount = levels.Count;
+			LevelSelectManager.donut2FaLevelcount = donut2LevelsJsonPath.EndsWith("-fa") ? levels.Count : LevelSelectManager.donut2FaLevelcount;
 		return levels;
 	}
 
@@ -509,7 +509,7 @@ public class GameManager : MonoBehaviour
 
 		var levels = JsonConvert.DeserializeObject<List<GeneralLevel>>(targetFile.text);
 
-		LevelSelectManager.bonzaFaLevelcount = levels.Count;
+		LevelSelectManager.bonzaFaLevelcount = bonzaLevelsJsonPath.EndsWith("-fa") ? levels.Count : LevelSelectManager.bonzaFaLevelcount;
 
 		return levels;
 	}
@@ -519,7 +519,7 @@ public class GameManager : MonoBehaviour
 		TextAsset targetFile = Resources.Load<TextAsset>(cookieLevelsJsonPath);
 
 		var levels = JsonConvert.DeserializeObject<List<CookieLevel>>(targetFile.text);
-		LevelSelectManager.cookieFaLevelcount = levels.Count;
+		LevelSelectManager.cookieFaLevelcount = cookieLevelsJsonPath.EndsWith("-fa") ? levels.Count : LevelSelectManager.cookieFaLevelcount;
 
 		return levels;
 	}

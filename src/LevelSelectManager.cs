@@ -131,7 +131,7 @@ public class LevelSelectManager : MonoBehaviour
     {
         selectedMode = GameManager.instance.selectedMode;
         // selectedMode must already be set here, because GetSelectedLang branches on it.
-        selectedLang = GetSelectedLang();
+        GameManager.instance.selectedLang = selectedLang = GetSelectedLang();
 
         seasonNameText.gameObject.SetActive(selectedMode != EnumHelpers.GameplayModes.JellyMode);
 

@@ -1,5 +1,8 @@
 // Scene builder: MainMenu. The home, shop and leaderboard tabs, mode select, level select and the
 // menu's popups; panels whose OnEnable does the work start inactive.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UPersian.Components;
@@ -22,12 +25,12 @@ public static class MainMenuScene
         menu.txtCoinCount = Add<Text>("Canvas/TopBar/CoinCount");
         menu.txtStarCount = Add<Text>("Canvas/TopBar/StarCount");
         menu.tabloValuesText = Add<Text>("Canvas/MainMenu/StatsBoard");
-        Add<Button>("Canvas/MainMenu/PlayButton");
-        menu.soundButton = Add<Button>("Canvas/MainMenu/SoundButton");
+        var playButton = Button("Canvas/MainMenu/PlayButton", menu.OnPointerDownPlay);
+        menu.soundButton = Button("Canvas/MainMenu/SoundButton", menu.ChangeMute);
         Add<Image>("Canvas/MainMenu/SoundButton");
-        menu.homeButton = Add<Button>("Canvas/Tabs/HomeButton");
-        menu.shopButton = Add<Button>("Canvas/Tabs/ShopButton");
-        menu.leaderboardButton = Add<Button>("Canvas/Tabs/LeaderboardButton");
+        menu.homeButton = Button("Canvas/Tabs/HomeButton", menu.HomeButtonClicked);
+        menu.shopButton = Button("Canvas/Tabs/ShopButton", menu.ShopButtonClicked);
+        menu.leaderboardButton = Button("Canvas/Tabs/LeaderboardButton", menu.LeaderBoardButtonClicked);
         menu.loadingPanel = Obj("Canvas/Loading", null, false);
         menu.callToActionShop = Obj("Canvas/CallToActionShop", null, false);
         menu.callToActionShopText = Add<Text>("Canvas/CallToActionShop/Text");
@@ -36,7 +39,8 @@ public static class MainMenuScene
         // Mode select with its locks, and level select above it.
         menu.modeSelect = Obj("Canvas/ModeSelect", null, false);
         Add<ModeSelectScripts>("Canvas/ModeSelect");
-        var locks = Add<LockScript>("Canvas/ModeSelect/Locks");
+        // The locks' script sits on an object that is awake before mode select first opens.
+        var locks = Add<LockScript>("Canvas");
         foreach (var mode in new[] { "Donut1", "Donut2", "Bonza", "Cookie", "Jelly" })
         {
             Set(locks, mode + "_Lock", Obj("Canvas/ModeSelect/Locks/" + mode + "_Lock"));
@@ -90,33 +94,89 @@ public static class MainMenuScene
 
         // Shop tab, coins and the spider's gift.
         Add<ShopScript>("ShopScript");
-        Add<ShopProducts>("Canvas/Shop");
+        var products = Add<ShopProducts>("Canvas/Shop");
+        products.Product_1 = Add<Button>("Canvas/Shop/Product_1");
         var coins = Add<CoinBoxScript>("Canvas/TopBar/CoinBox");
         coins.coinText = menu.txtCoinCount;
         var quickShop = Add<QuickShopScript>("Canvas/QuickShop");
         coins.quickShop = quickShop.gameObject;
         quickShop.quickShopFirstTimePanel = Obj("Canvas/QuickShop/FirstTime", null, false);
         quickShop.quickShopNormalPanel = Obj("Canvas/QuickShop/Normal", null, false);
-        quickShop.gameObject.SetActive(false);
         Add<OfferScript>("Offer");
-        Add<Button>("Canvas/Spider", null, false);
         var spider = Add<SpiderScript>("Canvas/Spider", null, false);
+        var spiderButton = Button("Canvas/Spider", spider.ClaimPrize);
         spider.spiderPanel = Obj("Canvas/Spider/Panel", null, false);
         spider.present = Obj("Canvas/Spider/Present", null, false);
+        spider.prize = Obj("Canvas/Spider/Prize", null, false);
         Add<TimeManager>("TimeManager");
 
-        // Story, avatar, sharing and the tutorial.
-        Add<StoryTeller>("Canvas/Story");
+        // The story replays a Jelly episode over the menu.
+        var story = Add<StoryTeller>("Canvas/Story");
+        Add<AudioSource>("Canvas/Story");
+        story.musicAudioSource = Add<AudioSource>("Music");
+        story.storyContainers = Obj("Canvas/Story/Container", null, false);
+        story.titleText = Faded("Canvas/Story/Container/Title");
+        story.placeText = Faded("Canvas/Story/Container/Place");
+        story.timeText = Faded("Canvas/Story/Container/Time");
+        story.charactersLMR = new[] { "Left", "Middle", "Right" }.Select(s => Add<Image>("Canvas/Story/Container/" + s)).ToList();
+        story.charactersLMRNameText = new[] { "Left", "Middle", "Right" }.Select(s => Add<Text>("Canvas/Story/Container/" + s + "/Name")).ToList();
+        story.bubble = Obj("Canvas/Story/Container/Bubble", null, false);
+        story.bubbleText = Add<Text>("Canvas/Story/Container/Bubble/Text");
+        story.invisibleNextButton = Add<Button>("Canvas/Story/Container/Next");
+        story.skipButton = Button("Canvas/Story/Container/Skip", story.HideStory);
+        story.skipButton.gameObject.SetActive(false);
+        foreach (var field in typeof(StoryTeller).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
+        {
+            field.SetValue(story, Sprites(Enum.GetValues(typeof(DialogEnums.Pos)).Length));
+        }
+        story.clips = Enum.GetValues(typeof(DialogEnums.SFX)).Cast<object>().Select(s => new AudioClip()).ToList();
+
+        // The avatar's hair picker, sharing and the menu tutorial over the menu's own buttons.
         Add<Avatar>("Avatar");
         var items = Add<AvatarItemsContainer>("Canvas/Avatar/Items");
         items.avatarPart = Prefabs.avatarPart;
+        items.hairSprites = Sprites(3);
+        items.avatarPartsButtonsContainer = Obj("Canvas/Avatar/Parts");
+        items.itemsContainer = Obj("Canvas/Avatar/Items/Container");
         Add<AskFriendScript>("Canvas/MainMenu/AskFriend");
         var tutorial = Add<TutorialScript>("Tutorial");
-        tutorial.tutorialPanel = Obj("Canvas/Tutorial", null, false);
-        tutorial.BubbleText = Add<Text>("Canvas/Tutorial/Bubble");
+        tutorial.tutorialPanel = Add<Image>("Canvas/Tutorial/Panel", null, false).gameObject;
+        tutorial.tutorialContainer = Obj("Canvas/Tutorial/Container");
+        tutorial.hintHand = Add<Image>("Canvas/Tutorial/Container/Hand", null, false).gameObject;
+        tutorial.Character = Obj("Canvas/Tutorial/Character", null, false);
+        tutorial.BubbleText = Add<Text>("Canvas/Tutorial/Character/Bubble");
+        tutorial.invisibleNextButton = Add<Button>("Canvas/Tutorial/Next", null, false);
+        tutorial.modeSelectButton_1 = Button("Canvas/Tutorial/Container/DonutMode_1", () => menu.SelectMode("DonutMode_1"));
+        tutorial.modeSelectButton_2 = Button("Canvas/Tutorial/Container/CookieMode", () => menu.SelectMode("CookieMode"));
+        tutorial.modeSelectButton_1.gameObject.SetActive(false);
+        tutorial.modeSelectButton_2.gameObject.SetActive(false);
+        tutorial.playButton = playButton;
         tutorial.shopButton = menu.shopButton;
+        tutorial.productButton = products.Product_1;
+        tutorial.spiderButton = spiderButton;
         tutorial.homeButton = menu.homeButton;
         tutorial.leaderBoardButton = menu.leaderboardButton;
+        tutorial.leaderBoard = menu.leaderboardPopup;
+        tutorial.modeLock = Obj("Canvas/ModeSelect/Locks/Donut1_Lock");
         FillAll();
+    }
+
+    // A button the editor would have wired to a method (kept by copies the tutorial makes of it).
+    static Button Button(string path, UnityEngine.Events.UnityAction onClick)
+    {
+        var button = Add<Button>(path);
+        button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    static Text Faded(string path)
+    {
+        Add<TextFade>(path);
+        return Add<Text>(path);
+    }
+
+    static List<Sprite> Sprites(int count)
+    {
+        return Enumerable.Range(0, count).Select(i => new Sprite()).ToList();
     }
 }
