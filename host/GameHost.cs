@@ -164,7 +164,8 @@ public class GameHost
     static IEnumerable<GameObject> FindAll(string name)
     {
         int hash = name.LastIndexOf('#');
-        var found = EngineLoop.Objects.Where(o => o.activeInHierarchy && (o.name == name.Split('#')[0] || PathOf(o).EndsWith("/" + name.Split('#')[0])));
+        string path = name.Split('#')[0];
+        var found = EngineLoop.Objects.Where(o => o.activeInHierarchy && (o.name == path || PathOf(o) == path || PathOf(o).EndsWith("/" + path)));
         return hash < 0 ? found : found.Skip(int.Parse(name.Substring(hash + 1)) - 1).Take(1);
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Soomla store (billing): items from the store assets; the market answers unpaid unless a test says otherwise.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Soomla
@@ -97,6 +98,13 @@ namespace Soomla.Store
 
     public static class StoreEvents
     {
+        // A new start of the game (the host's reset) begins with no listeners, as a new app process does.
+        static StoreEvents()
+        {
+            var initial = typeof(StoreEvents).GetFields().ToDictionary(f => f, f => f.GetValue(null));
+            EngineLoop.AfterReset += () => { foreach (var field in initial) field.Key.SetValue(null, field.Value); };
+        }
+
         public static Action OnBillingNotSupported = delegate { };
         public static Action OnBillingSupported = delegate { };
         public static Action<VirtualCurrency, int, int> OnCurrencyBalanceChanged = delegate { };
