@@ -227,7 +227,7 @@ public class LevelTile : MonoBehaviour
                 }
                 else if (LevelSelectManager.instance.selectedMode == EnumHelpers.GameplayModes.JellyMode)
                 { }
-                else if (LevelSelectManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1)
+                else if (LevelSelectManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_1 || LevelSelectManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2)
                 {
                     LevelFinishPopup.instance.musicAudioSource.mute = false;
 

@@ -34,6 +34,7 @@ namespace HedgehogTeam.EasyTouch
         private static readonly Queue<(int phase, Vector2 position)> queue = new Queue<(int, Vector2)>();
         private static Vector2? finger;
         private static GameObject picked;
+        private static bool onObject;
 
         static EasyTouch()
         {
@@ -100,7 +101,8 @@ namespace HedgehogTeam.EasyTouch
             return false;
         }
 
-        // One step a frame. As in EasyTouch, pickedObject is what the finger went down on, for the whole drag.
+        // One step a frame. As in EasyTouch, pickedObject is what the finger went down on, for the whole drag;
+        // a finger that went down on an object drags, one that went down on nothing swipes.
         private static void Deliver()
         {
             if (queue.Count == 0)
@@ -108,24 +110,33 @@ namespace HedgehogTeam.EasyTouch
             (int phase, Vector2 position) = queue.Dequeue();
             finger = position;
             if (phase == 0)
+            {
                 picked = PickAt(position);
+                onObject = picked != null;
+            }
             Gesture gesture = new Gesture { position = position, pickedObject = picked, fingerIndex = 0 };
             if (phase == 0)
             {
-                On_DragStart?.Invoke(gesture);
-                On_SwipeStart?.Invoke(gesture);
+                if (onObject)
+                    On_DragStart?.Invoke(gesture);
+                else
+                    On_SwipeStart?.Invoke(gesture);
             }
             else if (phase == 1)
             {
-                On_Drag?.Invoke(gesture);
-                On_Swipe?.Invoke(gesture);
+                if (onObject)
+                    On_Drag?.Invoke(gesture);
+                else
+                    On_Swipe?.Invoke(gesture);
             }
             else
             {
                 try
                 {
-                    On_DragEnd?.Invoke(gesture);
-                    On_SwipeEnd?.Invoke(gesture);
+                    if (onObject)
+                        On_DragEnd?.Invoke(gesture);
+                    else
+                        On_SwipeEnd?.Invoke(gesture);
                 }
                 finally
                 {
