@@ -64,6 +64,7 @@ public static class SceneKit
     /// Gives each serialized field a builder left empty what the editor would hold: a blank child
     /// object for a reference, an empty list or array, an empty string, a new serializable object.
     /// A reference to one of the game's scripts is pointed at that script in the scene when there is one.
+    /// A hidden field is saved too, but holds no reference: only its empty value is given.
     /// </summary>
     public static void FillAll()
     {
@@ -82,7 +83,8 @@ public static class SceneKit
         for (var type = script.GetType(); type != null && type.Assembly != typeof(GameObject).Assembly; type = type.BaseType)
         {
             fields.AddRange(type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-                .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(HideInInspector)) && !f.IsInitOnly));
+                .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsInitOnly
+                    && !(f.IsDefined(typeof(HideInInspector)) && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType))));
         }
         foreach (var field in fields)
         {

@@ -32,7 +32,6 @@ public static class GameplayScene
         general.inputField = Add<InputField>("Canvas/LevelInput");
         general.ratePanel = Obj("Canvas/RatePanel", null, false);
         general.videoButton = Add<Button>("Canvas/VideoButton", null, false);
-        general.arrowList = new List<GameObject>(); // [HideInInspector] but serialized: Unity gives it an empty list
 
         general.answerBoxes = Enumerable.Range(1, 4).Select(i => Box<Vajeyab>("Canvas/Answers/Answer" + i)).ToList();
         var donut = general.donutGameplayManager;
