@@ -168,6 +168,19 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
+    public void TheRatePopupComesOnLevel25UntilThePlayerRates()
+    {
+        Start(24);
+        Open("DonutMode_1", 25);
+        Assert.True(Board.ratePanel.activeSelf);
+        Assert.Contains("Android: android.content.Intent.setPackage(com.farsitel.bazaar)", Run("call GeneralGameplayScripts.RateYes"));
+        Assert.Equal("true", PlayerPrefs.GetString("cafeBazaarComment"));
+        Run("call GeneralGameplayScripts.BackToMainMenu", "wait 2");
+        Tap(25);
+        Assert.False(Board.ratePanel.activeSelf);
+    }
+
+    [Fact]
     public void SeasonEndPaysAPrizeAndAStarAndTheNextSeasonStarts()
     {
         Start(19);

@@ -126,7 +126,7 @@ public class MainMenuTests : GameTest
         var screen = Run("call MainMenuScript.OnPointerDownPlay", "call MainMenuScript.SelectMode DonutMode_1", "wait 1", "show");
         Assert.Contains("SeasonNumber: 2\n", screen);
         Assert.Contains("SeasonName: میکادو", screen);
-        Assert.Equal(new[] { 21, 22, 23, 24 }, Tiles().Select(t => t.LevelNumber));
+        Assert.Equal(Enumerable.Range(21, 20), Tiles().Select(t => t.LevelNumber));
         Assert.Equal(EnumHelpers.LevelState.Complete, Tile(22).LevelState);
         Assert.True(Tile(23).IsCurrentLevel && !Tile(23).IsLocked);
         Assert.True(Tile(24).IsLocked && Tile(24).IsStory);
@@ -139,7 +139,7 @@ public class MainMenuTests : GameTest
         Run("call LevelSelectManager.ChangeSeason 5", "wait 1");
         Assert.Equal(21, Tiles()[0].LevelNumber);
         Run("call LevelSelectManager.ChangeSeason -5", "call LevelSelectManager.ChangeSeason 1", "wait 1");
-        Assert.Equal(4, Tiles().Length);
+        Assert.Equal(20, Tiles().Length);
 
         Tile(23).LoadLevel();
         Assert.Contains("scene Gameplay", Run("wait 2", "show"));
