@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Level_Scripts;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -205,15 +204,6 @@ public class CookieTests : GameTest
     public void TheTwentyFifthLevelAsksForARatingAndYesRemembersIt()
     {
         StartGame();
-        while (Levels.Count < 25)
-        {
-            // The shipped levels may stop short of level 25: copies of the last one stand in.
-            var copy = JsonConvert.DeserializeObject<CookieLevel>(JsonConvert.SerializeObject(Levels.Last()));
-            copy.LevelNumber = Levels.Count;
-            copy.LevelId += "-" + Levels.Count;
-            Levels.Add(copy);
-        }
-        LevelSelectManager.cookieFaLevelcount = Levels.Count;
         Open(25, done: 24);
         Assert.True(SharedCookieScripts.instance.ratePanel.activeSelf);
         Assert.Contains("bazaar://details", Run("call SharedCookieScripts.RateYes"));
