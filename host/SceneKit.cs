@@ -6,6 +6,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static class SceneKit
 {
@@ -138,5 +140,50 @@ public static class SceneKit
             return Activator.CreateInstance(type);
         }
         return null;
+    }
+
+    /// <summary>A button the editor would have wired to a method (kept by copies the tutorial makes of it).</summary>
+    public static Button Button(string path, UnityAction onClick)
+    {
+        var button = Add<Button>(path);
+        button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    /// <summary>A text that fades in and out (TextFade).</summary>
+    public static Text Faded(string path)
+    {
+        Add<TextFade>(path);
+        return Add<Text>(path);
+    }
+
+    public static List<Sprite> Sprites(int count)
+    {
+        return Enumerable.Range(0, count).Select(i => new Sprite()).ToList();
+    }
+
+    /// <summary>The story teller over a scene: its panel, texts, characters, bubble and buttons.</summary>
+    public static StoryTeller Story(AudioSource music)
+    {
+        var story = Add<StoryTeller>("Canvas/Story");
+        Add<AudioSource>("Canvas/Story");
+        story.musicAudioSource = music;
+        story.storyContainers = Obj("Canvas/Story/Container", null, false);
+        story.titleText = Faded("Canvas/Story/Container/Title");
+        story.placeText = Faded("Canvas/Story/Container/Place");
+        story.timeText = Faded("Canvas/Story/Container/Time");
+        story.charactersLMR = new[] { "Left", "Middle", "Right" }.Select(s => Add<Image>("Canvas/Story/Container/" + s)).ToList();
+        story.charactersLMRNameText = new[] { "Left", "Middle", "Right" }.Select(s => Add<Text>("Canvas/Story/Container/" + s + "/Name")).ToList();
+        story.bubble = Obj("Canvas/Story/Container/Bubble", null, false);
+        story.bubbleText = Add<Text>("Canvas/Story/Container/Bubble/Text");
+        story.invisibleNextButton = Add<Button>("Canvas/Story/Container/Next");
+        story.skipButton = Button("Canvas/Story/Container/Skip", story.HideStory);
+        story.skipButton.gameObject.SetActive(false);
+        foreach (var field in typeof(StoryTeller).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
+        {
+            field.SetValue(story, Sprites(Enum.GetValues(typeof(DialogEnums.Pos)).Length));
+        }
+        story.clips = Enum.GetValues(typeof(DialogEnums.SFX)).Cast<object>().Select(s => new AudioClip()).ToList();
+        return story;
     }
 }

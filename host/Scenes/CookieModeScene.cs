@@ -92,23 +92,9 @@ public static class CookieModeScene
         // Season banner, story, tutorial and popups.
         var season = Add<SeasonCanvas>("Canvas/Season");
         season.container = Obj("Canvas/Season/Container", null, false);
-        season.modeNameText = FadingText("Canvas/Season/Container/ModeName");
-        season.seasonNameText = FadingText("Canvas/Season/Container/SeasonName");
-        var story = Add<StoryTeller>("Canvas/Story");
-        story.musicAudioSource = music;
-        story.storyContainers = Obj("Canvas/Story/Container", null, false);
-        story.titleText = FadingText("Canvas/Story/Container/Title");
-        story.placeText = FadingText("Canvas/Story/Container/Place");
-        story.timeText = FadingText("Canvas/Story/Container/Time");
-        story.bubble = Obj("Canvas/Story/Container/Bubble", null, false);
-        story.bubbleText = Add<Text>("Canvas/Story/Container/Bubble/Text");
-        story.charactersLMR = new[] { "Left", "Middle", "Right" }.Select(s => Add<Image>("Canvas/Story/Container/" + s, null, false)).ToList();
-        story.charactersLMRNameText = story.charactersLMR.Select(i => Add<Text>("Name", i.gameObject)).ToList();
-        foreach (var field in typeof(StoryTeller).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
-        {
-            field.SetValue(story, Enumerable.Range(0, 5).Select(i => new Sprite()).ToList());
-        }
-        story.clips = Enumerable.Range(0, 5).Select(i => new AudioClip()).ToList();
+        season.modeNameText = Faded("Canvas/Season/Container/ModeName");
+        season.seasonNameText = Faded("Canvas/Season/Container/SeasonName");
+        Story(music);
 
         var tutorial = Add<TutorialScript>("Tutorial");
         tutorial.tutorialPanel = Obj("Canvas/Tutorial", null, false);
@@ -179,11 +165,6 @@ public static class CookieModeScene
         return new Sprite { name = name };
     }
 
-    static Text FadingText(string path)
-    {
-        Add<TextFade>(path);
-        return Add<Text>(path);
-    }
 }
 
 /// <summary>

@@ -100,25 +100,7 @@ public static class GameplayScene
         season.container = Obj("Canvas/Season/Container", null, false);
         season.modeNameText = Faded("Canvas/Season/Container/ModeName");
         season.seasonNameText = Faded("Canvas/Season/Container/SeasonName");
-        var story = Add<StoryTeller>("Canvas/Story");
-        Add<AudioSource>("Canvas/Story");
-        story.musicAudioSource = music;
-        story.storyContainers = Obj("Canvas/Story/Container", null, false);
-        story.titleText = Faded("Canvas/Story/Container/Title");
-        story.placeText = Faded("Canvas/Story/Container/Place");
-        story.timeText = Faded("Canvas/Story/Container/Time");
-        story.charactersLMR = new[] { "Left", "Middle", "Right" }.Select(s => Add<Image>("Canvas/Story/Container/" + s)).ToList();
-        story.charactersLMRNameText = new[] { "Left", "Middle", "Right" }.Select(s => Add<Text>("Canvas/Story/Container/" + s + "/Name")).ToList();
-        story.bubble = Obj("Canvas/Story/Container/Bubble", null, false);
-        story.bubbleText = Add<Text>("Canvas/Story/Container/Bubble/Text");
-        story.invisibleNextButton = Add<Button>("Canvas/Story/Container/Next");
-        story.skipButton = Button("Canvas/Story/Container/Skip", story.HideStory);
-        story.skipButton.gameObject.SetActive(false);
-        foreach (var field in typeof(StoryTeller).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
-        {
-            field.SetValue(story, Sprites(System.Enum.GetValues(typeof(DialogEnums.Pos)).Length));
-        }
-        story.clips = System.Enum.GetValues(typeof(DialogEnums.SFX)).Cast<object>().Select(s => new AudioClip()).ToList();
+        Story(music);
 
         // The tutorial points at the popup's results and the hint buttons.
         var tutorial = Add<TutorialScript>("Canvas/Tutorial");
@@ -190,23 +172,6 @@ public static class GameplayScene
         return Add<Button>(path, null, false);
     }
 
-    // A button the editor would have wired to a method (kept by copies the tutorial makes of it).
-    static Button Button(string path, UnityEngine.Events.UnityAction onClick)
-    {
-        Add<RectTransform>(path);
-        var button = Add<Button>(path);
-        button.onClick.AddListener(onClick);
-        return button;
-    }
 
-    static Text Faded(string path)
-    {
-        Add<TextFade>(path);
-        return Add<Text>(path);
-    }
 
-    static List<Sprite> Sprites(int count)
-    {
-        return Enumerable.Range(0, count).Select(i => new Sprite()).ToList();
-    }
 }

@@ -111,25 +111,7 @@ public static class MainMenuScene
         Add<TimeManager>("TimeManager");
 
         // The story replays a Jelly episode over the menu.
-        var story = Add<StoryTeller>("Canvas/Story");
-        Add<AudioSource>("Canvas/Story");
-        story.musicAudioSource = Add<AudioSource>("Music");
-        story.storyContainers = Obj("Canvas/Story/Container", null, false);
-        story.titleText = Faded("Canvas/Story/Container/Title");
-        story.placeText = Faded("Canvas/Story/Container/Place");
-        story.timeText = Faded("Canvas/Story/Container/Time");
-        story.charactersLMR = new[] { "Left", "Middle", "Right" }.Select(s => Add<Image>("Canvas/Story/Container/" + s)).ToList();
-        story.charactersLMRNameText = new[] { "Left", "Middle", "Right" }.Select(s => Add<Text>("Canvas/Story/Container/" + s + "/Name")).ToList();
-        story.bubble = Obj("Canvas/Story/Container/Bubble", null, false);
-        story.bubbleText = Add<Text>("Canvas/Story/Container/Bubble/Text");
-        story.invisibleNextButton = Add<Button>("Canvas/Story/Container/Next");
-        story.skipButton = Button("Canvas/Story/Container/Skip", story.HideStory);
-        story.skipButton.gameObject.SetActive(false);
-        foreach (var field in typeof(StoryTeller).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
-        {
-            field.SetValue(story, Sprites(Enum.GetValues(typeof(DialogEnums.Pos)).Length));
-        }
-        story.clips = Enum.GetValues(typeof(DialogEnums.SFX)).Cast<object>().Select(s => new AudioClip()).ToList();
+        Story(Add<AudioSource>("Music"));
 
         // The avatar's hair picker, sharing and the menu tutorial over the menu's own buttons.
         Add<Avatar>("Avatar");
@@ -161,22 +143,6 @@ public static class MainMenuScene
         FillAll();
     }
 
-    // A button the editor would have wired to a method (kept by copies the tutorial makes of it).
-    static Button Button(string path, UnityEngine.Events.UnityAction onClick)
-    {
-        var button = Add<Button>(path);
-        button.onClick.AddListener(onClick);
-        return button;
-    }
 
-    static Text Faded(string path)
-    {
-        Add<TextFade>(path);
-        return Add<Text>(path);
-    }
 
-    static List<Sprite> Sprites(int count)
-    {
-        return Enumerable.Range(0, count).Select(i => new Sprite()).ToList();
-    }
 }
