@@ -186,4 +186,30 @@ public static class SceneKit
         story.clips = Enum.GetValues(typeof(DialogEnums.SFX)).Cast<object>().Select(s => new AudioClip()).ToList();
         return story;
     }
+
+    /// <summary>A level select panel: its tile prefab, tile container and texts.</summary>
+    public static LevelSelectManager LevelSelect(bool? active = null)
+    {
+        var levels = Add<LevelSelectManager>("Canvas/LevelSelect", null, active);
+        levels.levelTile = Prefabs.levelTile;
+        levels.levelTilesContainer = Obj("Canvas/LevelSelect/Tiles");
+        levels.modeNameText = Add<Text>("Canvas/LevelSelect/ModeName");
+        levels.seasonNumberText = Add<Text>("Canvas/LevelSelect/SeasonNumber");
+        levels.seasonNameText = Add<Text>("Canvas/LevelSelect/SeasonName");
+        levels.SeasonCountText = Add<Text>("Canvas/LevelSelect/SeasonCount");
+        return levels;
+    }
+
+    /// <summary>The tutorial on an object: its dimming panel, the container of cloned buttons with the hand, the talking character and the Next button.</summary>
+    public static TutorialScript Tutorial(string path)
+    {
+        var tutorial = Add<TutorialScript>(path);
+        tutorial.tutorialPanel = Add<Image>("Canvas/Tutorial/Panel", null, false).gameObject;
+        tutorial.tutorialContainer = Obj("Canvas/Tutorial/Container");
+        tutorial.hintHand = Add<Image>("Canvas/Tutorial/Container/Hand", null, false).gameObject;
+        tutorial.Character = Obj("Canvas/Tutorial/Character", null, false);
+        tutorial.BubbleText = Add<Text>("Canvas/Tutorial/Character/Bubble");
+        tutorial.invisibleNextButton = Add<Button>("Canvas/Tutorial/Next", null, false);
+        return tutorial;
+    }
 }

@@ -84,10 +84,7 @@ public static class CookieModeScene
         wheel.prizeText = Enumerable.Range(0, 6).Select(i => Add<Text>("Canvas/Wheel/Container/Prize" + i)).ToList();
 
         // Level select, opened again by the popup's next level button.
-        var levelSelect = Add<LevelSelectManager>("Canvas/LevelSelect", null, false);
-        game.levelSelect = levelSelect.gameObject;
-        levelSelect.levelTile = Prefabs.levelTile;
-        levelSelect.levelTilesContainer = Obj("Canvas/LevelSelect/Tiles");
+        game.levelSelect = LevelSelect(false).gameObject;
 
         // Season banner, story, tutorial and popups.
         var season = Add<SeasonCanvas>("Canvas/Season");

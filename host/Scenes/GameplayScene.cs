@@ -103,13 +103,7 @@ public static class GameplayScene
         Story(music);
 
         // The tutorial points at the popup's results and the hint buttons.
-        var tutorial = Add<TutorialScript>("Canvas/Tutorial");
-        tutorial.tutorialPanel = Add<Image>("Canvas/Tutorial/Panel", null, false).gameObject;
-        tutorial.tutorialContainer = Obj("Canvas/Tutorial/Container");
-        tutorial.hintHand = Add<Image>("Canvas/Tutorial/Container/Hand", null, false).gameObject;
-        tutorial.Character = Obj("Canvas/Tutorial/Character", null, false);
-        tutorial.BubbleText = Add<Text>("Canvas/Tutorial/Character/Bubble");
-        tutorial.invisibleNextButton = Add<Button>("Canvas/Tutorial/Next", null, false);
+        var tutorial = Tutorial("Canvas/Tutorial");
         tutorial.nextLevelButton = popup.nextLevelButton;
         tutorial.coinResult = popup.totalCoin.transform.parent.gameObject;
         tutorial.baghlavaResult = popup.totalBaghlava.transform.parent.gameObject;
@@ -120,14 +114,7 @@ public static class GameplayScene
         tutorial.shuffleHintButton = hints.ShuffleHintButton;
 
         // The scene's own level select, opened by "next level".
-        var levels = Add<LevelSelectManager>("Canvas/LevelSelect", null, false);
-        general.levelSelect = levels.gameObject;
-        levels.levelTile = Prefabs.levelTile;
-        levels.levelTilesContainer = Obj("Canvas/LevelSelect/Tiles");
-        levels.modeNameText = Add<Text>("Canvas/LevelSelect/ModeName");
-        levels.seasonNumberText = Add<Text>("Canvas/LevelSelect/SeasonNumber");
-        levels.seasonNameText = Add<Text>("Canvas/LevelSelect/SeasonName");
-        levels.SeasonCountText = Add<Text>("Canvas/LevelSelect/SeasonCount");
+        general.levelSelect = LevelSelect(false).gameObject;
         FillAll();
     }
 

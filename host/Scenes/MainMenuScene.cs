@@ -55,13 +55,7 @@ public static class MainMenuScene
         menu.coinNeededButtonText = Add<Text>("Canvas/ModeSelect/NotEnoughStars/UnlockButton/Text");
         menu.unlockModeButton = Add<Button>("Canvas/ModeSelect/NotEnoughStars/UnlockButton");
         menu.levelSelectPanel = Obj("Canvas/LevelSelect", null, false);
-        var levels = Add<LevelSelectManager>("Canvas/LevelSelect");
-        levels.levelTile = Prefabs.levelTile;
-        levels.levelTilesContainer = Obj("Canvas/LevelSelect/Tiles");
-        levels.modeNameText = Add<Text>("Canvas/LevelSelect/ModeName");
-        levels.seasonNumberText = Add<Text>("Canvas/LevelSelect/SeasonNumber");
-        levels.seasonNameText = Add<Text>("Canvas/LevelSelect/SeasonName");
-        levels.SeasonCountText = Add<Text>("Canvas/LevelSelect/SeasonCount");
+        LevelSelect();
 
         // Leaderboard tab, sign-up and login.
         menu.leaderboardPopup = Obj("Canvas/Leaderboard", null, false);
@@ -121,13 +115,7 @@ public static class MainMenuScene
         items.avatarPartsButtonsContainer = Obj("Canvas/Avatar/Parts");
         items.itemsContainer = Obj("Canvas/Avatar/Items/Container");
         Add<AskFriendScript>("Canvas/MainMenu/AskFriend");
-        var tutorial = Add<TutorialScript>("Tutorial");
-        tutorial.tutorialPanel = Add<Image>("Canvas/Tutorial/Panel", null, false).gameObject;
-        tutorial.tutorialContainer = Obj("Canvas/Tutorial/Container");
-        tutorial.hintHand = Add<Image>("Canvas/Tutorial/Container/Hand", null, false).gameObject;
-        tutorial.Character = Obj("Canvas/Tutorial/Character", null, false);
-        tutorial.BubbleText = Add<Text>("Canvas/Tutorial/Character/Bubble");
-        tutorial.invisibleNextButton = Add<Button>("Canvas/Tutorial/Next", null, false);
+        var tutorial = Tutorial("Tutorial");
         tutorial.modeSelectButton_1 = Button("Canvas/Tutorial/Container/DonutMode_1", () => menu.SelectMode("DonutMode_1"));
         tutorial.modeSelectButton_2 = Button("Canvas/Tutorial/Container/CookieMode", () => menu.SelectMode("CookieMode"));
         tutorial.modeSelectButton_1.gameObject.SetActive(false);
