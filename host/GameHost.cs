@@ -49,7 +49,7 @@ public class GameHost
             {
                 case "call": Call(words[1], words.Length > 2 ? string.Join(" ", words.Skip(2)) : null); break;
                 case "drag": Drag(words.Skip(1).ToList()); break;
-                case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); EngineLoop.RunFrame(); break;
+                case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
                 case "wait": Wait(words.Length > 1 ? float.Parse(words[1], CultureInfo.InvariantCulture) : 1f); break;
                 case "tap": Tap(words[1]); break;
                 case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
@@ -78,6 +78,20 @@ public class GameHost
         EngineLoop.RunFrame();
     }
 
+    /// <summary>Presses a key a phone has: the back key (Escape).</summary>
+    void Key(KeyCode key)
+    {
+        if (key != KeyCode.Escape)
+        {
+            throw new Exception("a phone has no key " + key);
+        }
+        Input.Press(key);
+        EngineLoop.RunFrame();
+    }
+
+    // Reached only by the store's events, never by a button.
+    static readonly string[] StoreOnly = { "ShopScript.PurchaseSuccessful", "ShopScript.ValidatePurchase" };
+
     /// <summary>Does what a scene button does: calls a public method of a script on an active object.</summary>
     public object Call(string target, string argument)
     {
@@ -95,6 +109,10 @@ public class GameHost
         if (script == null)
         {
             throw new Exception("no active " + target.Substring(0, dot));
+        }
+        if (StoreOnly.Contains(scriptName + "." + methodName))
+        {
+            throw new Exception("no button calls " + scriptName + "." + methodName);
         }
         var method = script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
             .First(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1));
@@ -169,10 +187,14 @@ public class GameHost
         return hash < 0 ? found : found.Skip(int.Parse(name.Substring(hash + 1)) - 1).Take(1);
     }
 
-    /// <summary>Taps a button: runs what its onClick holds.</summary>
+    /// <summary>Taps a button: runs what its onClick holds, if the game left it interactable.</summary>
     public void Tap(string button)
     {
-        Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        var target = Find(button).GetComponent<UnityEngine.UI.Button>();
+        if (target.interactable)
+        {
+            target.onClick.Invoke();
+        }
         EngineLoop.RunFrame();
     }
 

@@ -200,6 +200,19 @@ public static class SceneKit
         return levels;
     }
 
+    /// <summary>The coin box showing a coin text, the quick shop it opens, and the sorry popup a refused purchase shows.</summary>
+    public static CoinBoxScript CoinBox(Text coinText)
+    {
+        var coins = Add<CoinBoxScript>("Canvas/TopBar/CoinBox");
+        coins.coinText = coinText;
+        var quickShop = Add<QuickShopScript>("Canvas/QuickShop");
+        coins.quickShop = quickShop.gameObject;
+        quickShop.quickShopFirstTimePanel = Obj("Canvas/QuickShop/FirstTime", null, false);
+        quickShop.quickShopNormalPanel = Obj("Canvas/QuickShop/Normal", null, false);
+        Add<SorryPopup>("Canvas/SorryPopup", null, false).sorryText = Add<Text>("Canvas/SorryPopup/Text");
+        return coins;
+    }
+
     /// <summary>The tutorial on an object: its dimming panel, the container of cloned buttons with the hand, the talking character and the Next button.</summary>
     public static TutorialScript Tutorial(string path)
     {

@@ -1,4 +1,4 @@
-// The game's prize popup (missing from the first commit): PopupManager shows it; its claim button pays the coins.
+// The prize popup: PopupManager shows it with the coins owed; its claim button pays them.
 using UnityEngine;
 using UnityEngine.UI;
 

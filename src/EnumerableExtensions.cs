@@ -1,4 +1,4 @@
-// The game's IndexOf extension (missing from the first commit): the index of the first item that matches.
+// IndexOf over any sequence: the index of the first item that matches a condition.
 using System;
 using System.Collections.Generic;
 

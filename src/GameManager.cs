@@ -495,7 +495,8 @@ public class GameManager : MonoBehaviour
 		var levels = JsonConvert.DeserializeObject<List<GeneralLevel>>(targetFile.text);
 
 
-		// Every mode other than Donut 1 records its count as the mode 2 level count.
+		// Only a Persian ("-fa") file sets a Persian level count; every mode other than Donut 1
+		// records its count as the mode 2 level count.
 		if (mode == EnumHelpers.GameplayModes.DonutMode_1)
 			LevelSelectManager.donut1FaLevelcount = donut1LevelsJsonPath.EndsWith("-fa") ? levels.Count : LevelSelectManager.donut1FaLevelcount;
 		else

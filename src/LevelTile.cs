@@ -192,7 +192,7 @@ public class LevelTile : MonoBehaviour
         // the current one.
         if (!IsLocked)
         {
-            // The flag stays unset while the tutorial state is PromptShop.
+            // The flag stays unset while the tutorial state is promptShop.
             if(PlayerPrefs.GetString("tutorialstate", string.Empty) != "promptShop")
             {
                 GameManager.instance.backToLevelSelect = true;

@@ -1,4 +1,4 @@
-// The game's local notification (missing from the first commit): on the device an Android call; here it prints what it was asked.
+// Schedules a local notification: on the device an Android call; here it prints what it was asked.
 using System;
 using UnityEngine;
 

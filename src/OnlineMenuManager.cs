@@ -1,4 +1,4 @@
-// The online mode's menu manager (missing from the first commit): switches between the character select and opponent finder menus.
+// The online mode's menu manager: switches between the character select and opponent finder menus.
 using UnityEngine;
 
 public class OnlineMenuManager : MonoBehaviour

@@ -1,4 +1,4 @@
-// The game's prize list popup (missing from the first commit): PopupManager shows it; its button closes it.
+// The prize list popup: PopupManager shows it; its button closes it.
 using UnityEngine;
 
 public class PrizeListPopup : MonoBehaviour

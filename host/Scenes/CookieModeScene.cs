@@ -46,12 +46,7 @@ public static class CookieModeScene
         help.hintButton.onClick.AddListener(help.GetHelp);
         help.ShuffleButton.onClick.AddListener(help.ShuffleCookies);
 
-        var coins = Add<CoinBoxScript>("Canvas/TopBar/CoinBox");
-        coins.coinText = game.txtCoinCount;
-        var quickShop = Add<QuickShopScript>("Canvas/QuickShop");
-        coins.quickShop = quickShop.gameObject;
-        quickShop.quickShopFirstTimePanel = Obj("Canvas/QuickShop/FirstTime", null, false);
-        quickShop.quickShopNormalPanel = Obj("Canvas/QuickShop/Normal", null, false);
+        var coins = CoinBox(game.txtCoinCount);
 
         var cup = Add<CupDummyAnswer>("Canvas/Cup");
         cup.answerCounterText = Add<Text>("Canvas/Cup/Counter");
@@ -75,6 +70,7 @@ public static class CookieModeScene
         finish.nextLevelButton.onClick.AddListener(game.LoadNextLevel);
         finish.homeButton.onClick.AddListener(game.BackToMainMenu);
         shared.videoButton = Add<Button>("Canvas/LevelFinish/VideoButton", null, false);
+        shared.videoButton.onClick.AddListener(finish.ShowAd);
         var character = Add<LevelFinishCharacter>("Canvas/LevelFinish/Character");
         finish.levelFinishCharacter = character;
         character.prize = Obj("Canvas/LevelFinish/Character/Prize", null, false);

@@ -44,12 +44,7 @@ public static class GameplayScene
         hints.WordHintButton = Button("Canvas/Hints/WordHint", hints.WordHint);
         hints.MeaningHintButton = Button("Canvas/Hints/MeaningHint", hints.MeaningHint);
         hints.ShuffleHintButton = Button("Canvas/Hints/ShuffleHint", hints.ShuffleHint);
-        var coins = Add<CoinBoxScript>("Canvas/TopBar/CoinBox");
-        coins.coinText = general.txtCoinCount;
-        var quickShop = Add<QuickShopScript>("Canvas/QuickShop");
-        coins.quickShop = quickShop.gameObject;
-        quickShop.quickShopFirstTimePanel = Obj("Canvas/QuickShop/FirstTime", null, false);
-        quickShop.quickShopNormalPanel = Obj("Canvas/QuickShop/Normal", null, false);
+        var coins = CoinBox(general.txtCoinCount);
         var frame = Add<FrameZoom>("Canvas/FrameZoom");
         frame.ZoomedFrame = Obj("Canvas/ZoomedFrame", null, false);
         frame.transparentPanel = Obj("Canvas/TransparentPanel", null, false);
@@ -79,6 +74,7 @@ public static class GameplayScene
         popup.levelNumber = Add<Text>("Canvas/LevelFinish/LevelNumber");
         popup.nextLevelButton = Button("Canvas/LevelFinish/NextLevel", general.LoadNextLevel);
         popup.homeButton = Button("Canvas/LevelFinish/Home", general.BackToMainMenu);
+        general.videoButton.onClick.AddListener(popup.ShowAd);
         popup.seasonFinishText = Add<Text>("Canvas/LevelFinish/SeasonFinish", null, false);
         Add<SeasonFinishText>("Canvas/LevelFinish/SeasonFinish", null, false);
         var character = Add<LevelFinishCharacter>("Canvas/LevelFinish/Result");

@@ -84,18 +84,12 @@ public static class MainMenuScene
         popups.prizeListPopup = Add<PrizeListPopup>("Canvas/PrizeListPopup", null, false);
         popups.referralEntryPopup = Add<ReferralEntryPopup>("Canvas/ReferralEntryPopup", null, false);
         popups.referralEntryPopup.referralText = Add<RtlText>("Canvas/ReferralEntryPopup/ReferralCode");
-        Add<SorryPopup>("Canvas/SorryPopup", null, false).sorryText = Add<Text>("Canvas/SorryPopup/Text");
 
         // Shop tab, coins and the spider's gift.
         Add<ShopScript>("ShopScript");
         var products = Add<ShopProducts>("Canvas/Shop");
         products.Product_1 = Add<Button>("Canvas/Shop/Product_1");
-        var coins = Add<CoinBoxScript>("Canvas/TopBar/CoinBox");
-        coins.coinText = menu.txtCoinCount;
-        var quickShop = Add<QuickShopScript>("Canvas/QuickShop");
-        coins.quickShop = quickShop.gameObject;
-        quickShop.quickShopFirstTimePanel = Obj("Canvas/QuickShop/FirstTime", null, false);
-        quickShop.quickShopNormalPanel = Obj("Canvas/QuickShop/Normal", null, false);
+        CoinBox(menu.txtCoinCount);
         Add<OfferScript>("Offer");
         var spider = Add<SpiderScript>("Canvas/Spider", null, false);
         var spiderButton = Button("Canvas/Spider", spider.ClaimPrize);

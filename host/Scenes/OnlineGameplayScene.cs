@@ -25,8 +25,8 @@ public static class OnlineGameplayScene
         game.plate = Add<SpriteRenderer>("Plate");
         game.testOptions = Obj("Canvas/TestOptions", null, false);
         game.testOptionsAutoLevel = Add<Text>("Canvas/TestOptions/AutoLevel");
-        Add<Button>("Canvas/NextLevel");
-        Add<Button>("Canvas/PreviousLevel");
+        Button("Canvas/NextLevel", game.NextCookieLevel);
+        Button("Canvas/PreviousLevel", game.PreviousCookieLevel);
 
         var letters = Add<LetterContainer>("Plate/Letters");
         Add<SpriteRenderer>("Plate/Letters").size = new Vector2(6.2f, 6.2f);
@@ -34,18 +34,18 @@ public static class OnlineGameplayScene
         Add<LineRendererCookie>("LineRenderer");
 
         var help = Add<OnlineHelpScript>("Help");
-        help.answerCountButton = Add<Button>("Canvas/AnswerCountButton");
+        help.answerCountButton = Button("Canvas/AnswerCountButton", help.ShowAnswerCount);
         help.lockImage = Obj("Canvas/AnswerCountButton/Lock");
         help.answerCountText = Add<Text>("Canvas/AnswerCountButton/Count", null, false);
-        help.hintButton = Add<Button>("Canvas/HintButton");
+        help.hintButton = Button("Canvas/HintButton", help.ShowHint);
         Add<OpponentScript>("Opponent").opponentLevelText = Add<Text>("Canvas/OpponentLevel");
 
         var timer = Add<TimerScript>("Canvas/Timer");
         Add<Text>("Canvas/Timer");
         timer.finishPopup = Obj("Canvas/FinishPopup", null, false);
         timer.finishPopupText = Add<Text>("Canvas/FinishPopup/Text");
-        Add<Button>("Canvas/FinishPopup/Replay");
-        Add<Button>("Canvas/FinishPopup/BackToMainMenu");
+        Button("Canvas/FinishPopup/Replay", game.ReplayOnlineGame);
+        Button("Canvas/FinishPopup/BackToMainMenu", game.BackToMainMenu);
 
         // The menu over the match: character select, then the opponent finder.
         var menus = Add<OnlineMenuManager>("OnlineMenuManager");

@@ -1,4 +1,4 @@
-// The story's enums (missing from the first commit). StoryTeller indexes lists by their values:
+// The story's enums. StoryTeller indexes lists by their values:
 // Character its sprite lists, LMR its three slots, Pos a character's sprites, SFX its clips (none is never played).
 namespace DialogEnums
 {

@@ -1,4 +1,4 @@
-// The game's shared enums (missing from the first commit). Level data names GameplayModes and Lang members;
+// The enums the game's scripts share. Level data names GameplayModes and Lang members;
 // PlayerPrefsPrefixes members are used as key names through ToString().
 namespace EnumHelpers
 {

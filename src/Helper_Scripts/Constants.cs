@@ -1,4 +1,4 @@
-// The game's constants (missing from the first commit).
+// Constants the game's scripts share: the cup prize goals.
 using System.Collections.Generic;
 
 namespace Helper_Scripts

@@ -1,4 +1,4 @@
-// The game's login popup (missing from the first commit): logs in to an existing account through RegisterWebServices.
+// The login popup: logs in to an existing account through RegisterWebServices.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// The game's sign-up popup (missing from the first commit): renames the guest account through RegisterWebServices.
+// The sign-up popup: renames the guest account through RegisterWebServices.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;

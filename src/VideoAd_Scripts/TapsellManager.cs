@@ -1,4 +1,4 @@
-// The game's rewarded video manager (missing from the first commit), on the Tapsell SDK: a completed, rewarded ad doubles the level prize.
+// The rewarded video manager, on the Tapsell SDK: a completed, rewarded ad doubles the level prize.
 using TapsellSDK;
 using UnityEngine;
 

@@ -41,9 +41,4 @@ namespace Baklava.Web.Models.Input
         public int Cookie { get; set; }
         public int StoryEpisodeNumber { get; set; }
     }
-
-    public class RedeemCodeInput : BaseInput
-    {
-        public string Code { get; set; }
-    }
 }

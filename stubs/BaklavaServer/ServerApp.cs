@@ -49,7 +49,6 @@ public static class ServerApp
         Map<UpdateUserInput>(app, store, "Account/UpdateUser", store.UpdateUser);
         Map<BaseInput>(app, store, "Data/GetInitialData", store.GetInitialData);
         Map<SendDataInput>(app, store, "Data/SendData", store.SendData);
-        Map<RedeemCodeInput>(app, store, "Data/RedeemCode", store.RedeemCode);
         // No billing service stands behind this server, so no purchase is ever verified.
         Map<BaseInput>(app, store, "Shop/PurchaseCoin", input => new BaseResult { HasError = true, Message = "PurchaseNotVerified" });
         return app;

@@ -12,7 +12,7 @@ public class Store
 {
     public class User
     {
-        public string UserName, Password, UserToken, ReferralCode, ClientCode, DeviceId;
+        public string UserName, Password, UserToken, ReferralCode;
         public DateTime RegistrationDate;
         public int LastCoin, Cookie, StoryEpisodeNumber;
         public bool InitialDataFetched;
@@ -27,8 +27,6 @@ public class Store
     public readonly List<User> Users = new List<User>();
     /// <summary>Devices that have already used a referral code.</summary>
     public readonly HashSet<string> ReferredDevices = new HashSet<string>();
-    /// <summary>Redeemable codes and their coins; each works once. The server starts with none.</summary>
-    public readonly Dictionary<string, int> RedeemCodes = new Dictionary<string, int>();
     readonly Random random = new Random();
 
     static BaseResult Error(object message)
@@ -62,7 +60,6 @@ public class Store
         {
             UserName = input.UserName,
             Password = input.Password,
-            ClientCode = input.ClientCode,
             UserToken = Guid.NewGuid().ToString("N"),
             ReferralCode = NewReferralCode(),
             RegistrationDate = DateTime.Now
@@ -121,7 +118,6 @@ public class Store
         }
         user.UserName = input.UserName;
         user.Password = input.Password;
-        user.DeviceId = input.DeviceId;
         return result;
     }
 
@@ -168,17 +164,5 @@ public class Store
                 RelativeLeaderboard = rows.Skip(start).Take(rank + 2 - start).ToList()
             }
         };
-    }
-
-    public object RedeemCode(RedeemCodeInput input)
-    {
-        var user = ByToken(input.UserToken);
-        if (user == null)
-            return Error(BaklavaEnums.MessageType.UserNotFound);
-        int coins;
-        if (input.Code == null || !RedeemCodes.TryGetValue(input.Code, out coins))
-            return Error("InvalidRedeemCode");
-        RedeemCodes.Remove(input.Code);
-        return new { HasError = false, Message = (string)null, Coins = coins };
     }
 }

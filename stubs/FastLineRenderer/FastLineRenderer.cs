@@ -1,6 +1,5 @@
-// Stand-in for DigitalRuby FastLineRenderer: keeps the lines it is given; the renderer stand-in draws nothing.
+// Stand-in for DigitalRuby FastLineRenderer: a renderer, so it draws nothing.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace DigitalRuby.FastLineRenderer
@@ -18,11 +17,8 @@ namespace DigitalRuby.FastLineRenderer
 
     public class FastLineRenderer : MonoBehaviour
     {
-        public List<Vector3[]> Lines = new List<Vector3[]>();
-
         public void AddLine(FastLineRendererProperties props, IEnumerable<Vector3> points)
         {
-            Lines.Add(points.ToArray());
         }
 
         public void Apply()
@@ -31,7 +27,6 @@ namespace DigitalRuby.FastLineRenderer
 
         public void Reset()
         {
-            Lines.Clear();
         }
     }
 }

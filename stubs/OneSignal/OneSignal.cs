@@ -1,10 +1,8 @@
-// Stand-in for the OneSignal push SDK: initialisation keeps the handler; no notification ever arrives.
+// Stand-in for the OneSignal push SDK: initialisation does nothing; no notification ever arrives.
 public class OneSignal
 {
     public enum OSInFocusDisplayOption
     {
-        None,
-        InAppAlert,
         Notification
     }
 
@@ -14,17 +12,13 @@ public class OneSignal
 
     public static UnityBuilder StartInit(string appId, string googleProjectNumber = null)
     {
-        return new UnityBuilder { appId = appId };
+        return new UnityBuilder();
     }
 
     public class UnityBuilder
     {
-        public string appId;
-        public NotificationOpened notificationOpenedDelegate;
-
         public UnityBuilder HandleNotificationOpened(NotificationOpened handler)
         {
-            notificationOpenedDelegate = handler;
             return this;
         }
 

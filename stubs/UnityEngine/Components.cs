@@ -44,16 +44,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
-        internal bool isPlaying;
 
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Pause()
         {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip)
@@ -76,11 +73,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        internal bool isPlaying;
-
         public void Play()
         {
-            isPlaying = true;
         }
     }
 
@@ -113,12 +107,9 @@ namespace UnityEngine
     {
         // A 1x1 PNG: the stand-in renders nothing, so every picture is this one.
         internal static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
-        internal int width, height;
 
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)

@@ -225,6 +225,9 @@ public class GameplayTests : GameTest
         Press("Tutorial/Next");
         Assert.True(TutorialScript.instance.hintHand.activeInHierarchy);
         Assert.False(HintScript.instance.LetterHintButton.interactable);
+        Player.CoinCount = 100;
+        Press("Canvas/Hints/LetterHint");
+        Assert.Equal(100, Player.CoinCount);
         Solve();
         Assert.Contains("Tutorial/Character/Bubble: وقتی یه مرحله", Run("wait 3", "show"));
         Press("Tutorial/Next");

@@ -52,17 +52,17 @@ public class OnlineTests : GameTest
         string scored = Run(Trace(word), "wait 1", "show");
         Assert.Contains("PlayerScore: " + (word.Length + 3) * word.Length, scored);
 
-        string help = Run("call OnlineHelpScript.ShowAnswerCount", "call OnlineHelpScript.ShowHint", "show");
+        string help = Run("tap Canvas/AnswerCountButton", "tap Canvas/HintButton", "show");
         Assert.Contains("AnswerCountButton/Count: 1/" + Match.onlineLevelScript.currentLevels[0].DummyAnswers.Count, help);
         Assert.Equal(10, GameManager.instance.player.CoinCount);
         Assert.Contains("CoinCount: 10", help);
         Assert.Equal(OnlineHelpScript.instance.wordToFind.Length, OnlineHelpScript.instance.allFoundCookies.Count);
 
         string first = Letters;
-        Run("call OnlineGameplayScripts.NextCookieLevel", "wait 1");
+        Run("tap Canvas/NextLevel", "wait 1");
         string second = Letters;
         Assert.NotEqual(first, second);
-        Run("call OnlineGameplayScripts.PreviousCookieLevel", "wait 1");
+        Run("tap Canvas/PreviousLevel", "wait 1");
         Assert.Equal(first, Letters);
 
         string result = Run("wait 121", "show");
@@ -72,11 +72,12 @@ public class OnlineTests : GameTest
         int expected = Match.playerScore > Match.opponentScore ? 3 : Match.playerScore == Match.opponentScore ? 1 : 0;
         Assert.Equal("[3,3,3,3," + expected + "]", ObscuredPrefs.GetString("OnlineRecords"));
 
-        string replay = Run("call OnlineGameplayScripts.ReplayOnlineGame", "show");
-        Assert.DoesNotContain("FinishPopup", replay);
+        string replay = Run("tap FinishPopup/Replay", "show");
+        Assert.DoesNotContain("FinishPopup/Text", replay);
         Assert.Contains("PlayerScore: 0", replay);
         Assert.Contains("Timer: 120", replay);
-        Assert.Contains("scene MainMenu", Run("call OnlineGameplayScripts.BackToMainMenu", "wait 1", "show"));
+        Run("wait 121");
+        Assert.Contains("scene MainMenu", Run("tap FinishPopup/BackToMainMenu", "wait 1", "show"));
     }
 
     [Fact]

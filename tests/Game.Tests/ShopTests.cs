@@ -41,6 +41,8 @@ public class ShopTests : GameTest
         Assert.Contains("1000_coins_qs: cancelled", Run("call QuickShopScript.MiniShopBuy 1000_coins_qs"));
         Assert.False(QuickShopScript.instance.quickShopNormalPanel.activeSelf);
 
+        // Only the store's events reach the purchase's end, and a phone has no test-coin key.
+        Run("call ShopScript.PurchaseSuccessful", "call ShopScript.ValidatePurchase", "key Q");
         Assert.Contains("TopBar/CoinCount: 0", Run("wait 1", "show"));
         Assert.Equal(0, Player.Load().CoinCount);
         Assert.Empty(GameManager.instance.shopLogs);
@@ -66,6 +68,19 @@ public class ShopTests : GameTest
         Assert.Equal(0, Player.Load().CoinCount);
         Assert.Empty(GameManager.instance.shopLogs);
         Assert.False(PlayerPrefs.HasKey("LastPurchase"));
+
+        // Inside a Cookie level the mini shop's refused purchase shows the level's own sorry popup.
+        Run("call MainMenuScript.OnPointerDownPlay", "call MainMenuScript.SelectMode CookieMode", "wait 1", "call LevelTile.LoadLevel", "wait 2");
+        StoreInventory.Market = itemId => true;
+        try
+        {
+            Assert.Contains("SorryPopup/Text: امکان برقراری ارتباط با سرور بازی", Run("call QuickShopScript.MiniShopBuy 1000_coins_qs", "wait 1", "show"));
+        }
+        finally
+        {
+            StoreInventory.Market = itemId => false;
+        }
+        Assert.Equal(0, Player.Load().CoinCount);
     }
 
     // The level loads an ad; finishing it offers the video, which adds twice the prize and hides the button.
@@ -73,7 +88,7 @@ public class ShopTests : GameTest
     {
         Assert.True(videoButton.gameObject.activeSelf);
         int coins = Player.CoinCount, prize = LevelFinishPopup.instance.rewardCoin;
-        Assert.Contains("Tapsell: showing ad", Run("call LevelFinishPopup.ShowAd"));
+        Assert.Contains("Tapsell: showing ad", Run("tap " + GameHost.PathOf(videoButton.gameObject)));
         Assert.Equal("+" + 3 * prize, LevelFinishPopup.instance.addedCoin.text);
         Assert.Equal(coins + 2 * prize, Player.Load().CoinCount);
         Assert.False(videoButton.gameObject.activeSelf);
