@@ -587,6 +587,7 @@ public class MainMenuScript : MonoBehaviour
 			cookieStarCount = StarScripts.CalculateCookie_En_Stars();
 
 		LockScript.instance.SetLocks();
+		SetProgressBars();
 	}
 
 	//method for changing sprites to enlighten the stars that must be enlightened on the mode select

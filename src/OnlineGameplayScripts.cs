@@ -465,9 +465,7 @@ public class OnlineGameplayScripts : MonoBehaviour
         }
         else
         {
-            // This aliases onlineRecords, so the Reverse below also reverses the stored list
-            // itself.
-            latestOnlineRecords = onlineRecords;
+            latestOnlineRecords = onlineRecords.ToList();
         }
         // Newest first; then padded with zeros to exactly four entries.
         latestOnlineRecords.Reverse();

@@ -97,6 +97,12 @@ public class TutorialScript : MonoBehaviour
                 case 3:
                     TutLoadDonutLevel_4();
                     break;
+                case 5:
+                    TutLoadDonutLevel_6();
+                    break;
+                case 42:
+                    TutLoadDonutLevel_43();
+                    break;
                 case 20:
                     TutLoadDonutLevel_21();
                     break;
@@ -162,9 +168,9 @@ public class TutorialScript : MonoBehaviour
             {
                 //No specific finishtut!
                 case 43:
-                // Cases 43 and 44 fall through to a break on purpose, so these levels have no
-                // finish tutorial.
-                case 44:
+                // Cases 43 and 45 fall through to a break, so levels 44 and 46 have no finish
+                // tutorial.
+                case 45:
                     break;
                 case 0:
                     // The hand is hidden because the level 1 load tutorial leaves the swap
@@ -178,6 +184,12 @@ public class TutorialScript : MonoBehaviour
                 case 2:
                     TutFinishDonutLevel_3();
                     break;
+                case 4:
+                    TutFinishDonutLevel_5();
+                    break;
+                case 5:
+                    TutFinishDonutLevel_6();
+                    break;
                 case 36:
                     TutFinishDonutLevel_37();
                     break;
@@ -187,7 +199,7 @@ public class TutorialScript : MonoBehaviour
                 case 42:
                     TutFinishDonutLevel_43();
                     break;
-                case 45:
+                case 44:
                     TutFinishDonutLevel_45();
                     break;
             }
@@ -529,7 +541,8 @@ public class TutorialScript : MonoBehaviour
      private void TutLoadDonutLevel_6()
     {
         // "levelTutorialState" picks which text this level shows. "firstLevel6" is set by
-        // TutFinishDonutLevel_5; any other value shows nothing.
+        // TutFinishDonutLevel_5, "secondLevel6" when its prompt sends the player to the shop; any
+        // other value shows nothing.
         string progress = PlayerPrefs.GetString("levelTutorialState");
         switch (progress)
         {
@@ -559,6 +572,8 @@ public class TutorialScript : MonoBehaviour
                             // CheckForTutorialMainMenu opens the shop walkthrough there. The same
                             // guard keeps "FinishedMenu" from being overwritten.
                             if(PlayerPrefs.GetString("tutorialstate")!="FinishedMenu" ) PlayerPrefs.SetString("tutorialstate", "promptShop");
+                            // The next play of level 6 shows the second text instead of this prompt.
+                            PlayerPrefs.SetString("levelTutorialState", "secondLevel6");
                             GeneralGameplayScripts.instance.BackToMainMenu();
                         });
                     });

@@ -47,6 +47,11 @@ public static class MainMenuScene
             if (mode != "Jelly")
             {
                 Set(locks, mode + "_Lock_Star", Add<Text>("Canvas/ModeSelect/Locks/" + mode + "_Lock/Stars"));
+                // Each mode's star count, progress percentage and progress fill.
+                string field = char.ToLower(mode[0]) + mode.Substring(1);
+                Set(menu, field + "StarCount_Text", Add<Text>("Canvas/ModeSelect/" + mode + "/StarCount"));
+                Set(menu, field + "Progress_Text", Add<Text>("Canvas/ModeSelect/" + mode + "/Progress"));
+                Set(menu, "progressFill_" + mode.Replace("Donut", "Donut_"), Obj("Canvas/ModeSelect/" + mode + "/ProgressFill"));
             }
         }
         menu.topStarBox = Obj("Canvas/ModeSelect/TopStarBox");

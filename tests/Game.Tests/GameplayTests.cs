@@ -236,6 +236,52 @@ public class GameplayTests : GameTest
     }
 
     [Fact]
+    public void Level5PointsOnAndLevel6SendsToTheShopThenTalksAgainAndOfMeanings()
+    {
+        Start(4);
+        Open("DonutMode_1", 5);
+        Solve();
+        Run("wait 3");
+        Press("Tutorial/Container/NextLevel(Clone)");
+        Assert.True(Board.levelSelect.activeSelf);
+        Assert.Contains("Bubble: کار باز سخت شد", Tap(6));
+        Press("Tutorial/Next");
+        Assert.Contains("Bubble: مثل اینکه سکه کافی", Press("Tutorial/Container/WordHint(Clone)") + Run("show"));
+        Assert.Contains("scene MainMenu", Press("Tutorial/Next") + Run("show"));
+        Assert.Contains("Bubble: اومدیم سرجای اولمون", Open("DonutMode_1", 6));
+        Press("Tutorial/Next");
+        Solve();
+        Assert.Contains("Bubble: یه وقتایی ممکنه معنی", Run("wait 3", "show"));
+    }
+
+    [Fact]
+    public void HintTutorialsOfLevels43And45MakeOnlyTheirOwnLevelsHintsFree()
+    {
+        Start(42);
+        Player.CoinCount = 100;
+        Assert.Contains("Bubble: یه وقتایی دونستن معنی", Open("DonutMode_1", 43));
+        Press("Tutorial/Next");
+        Press("Tutorial/Container/MeaningHint(Clone)");
+        Assert.Equal(100, Player.CoinCount);
+        foreach (int level in new[] { 44, 45 })
+        {
+            Solve();
+            Run("wait 3", "call GeneralGameplayScripts.LoadNextLevel", "wait 1");
+            Tap(level);
+        }
+        Press("Tutorial/Next");
+        int coins = Player.CoinCount;
+        Run("tap Tutorial/Container/WordHint(Clone)", "wait 3");
+        Assert.Equal(coins, Player.CoinCount);
+        Solve();
+        Run("wait 3", "call GeneralGameplayScripts.LoadNextLevel", "wait 1");
+        Assert.Contains("LevelNumber: مرحله 46", Tap(46));
+        coins = Player.CoinCount;
+        Press("Canvas/Hints/WordHint");
+        Assert.Equal(coins - 60, Player.CoinCount);
+    }
+
+    [Fact]
     public void FrameZoomOpensInDonutButNotInBonza()
     {
         Start();

@@ -32,8 +32,10 @@ public class MainMenuTests : GameTest
     public void PlayShowsLocksAndStarsAndALockedModeSellsItsKey()
     {
         StartGame();
-        Player.DonutMode1FaCompletedLevels.AddRange(Enumerable.Range(1, 20).Select(i => "f01-" + i));
-        Run("call MainMenuScript.OnPointerDownPlay");
+        Player.DonutMode1FaCompletedLevels.AddRange(Enumerable.Range(1, 22).Select(i => "f01-" + i));
+        var modes = Run("call MainMenuScript.OnPointerDownPlay", "show");
+        Assert.Contains("ModeSelect/Donut1/StarCount: 1", modes);
+        Assert.Contains("ModeSelect/Donut1/Progress: 6%", modes);
         var locks = LockScript.instance;
         Assert.True(Menu.modeSelect.activeSelf);
         Assert.Equal(new[] { false, false, true, false, true }, new[] { locks.Donut1_Lock, locks.Donut2_Lock, locks.Bonza_Lock, locks.Cookie_Lock, locks.Jelly_Lock }.Select(l => l.activeSelf));

@@ -81,6 +81,14 @@ public class OnlineTests : GameTest
     }
 
     [Fact]
+    public void ANewPlayersFirstMatchSavesOneRecord()
+    {
+        StartMatch(0);
+        Run("wait 121");
+        Assert.Matches(@"^\[[013]\]$", ObscuredPrefs.GetString("OnlineRecords"));
+    }
+
+    [Fact]
     public void RepeatedOrUnknownWordScoresNothing()
     {
         StartMatch(0);
