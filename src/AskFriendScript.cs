@@ -99,6 +99,7 @@ public class AskFriendScript : MonoBehaviour
         // WriteAllBytes is synchronous, so the file already exists when DelayedShare_Image starts,
         // and sharing happens on its first check.
         File.WriteAllBytes(ss, screenshot.EncodeToPNG());
+        Destroy(screenshot);
         StartCoroutine(DelayedShare_Image(ss));
     }
     public void Clear_SavedScreenShots()

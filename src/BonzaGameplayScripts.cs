@@ -23,10 +23,10 @@ public class BonzaGameplayScripts : MonoBehaviour
 
         HintScript.instance.HideMeaningHint();
 
-        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
+        if (GameManager.instance.player.BonzaModeLang == EnumHelpers.Lang.Fa)
         {
-            // The level source is picked from selectedLang as it stands before line 36 overwrites
-            // it with the player's language for this mode.
+            // The level source follows the player's language for this mode, which line 36 then
+            // copies into selectedLang.
             allBonzaLevels = GameManager.instance.allBonzaFaLevels;
         }
         else

@@ -70,7 +70,7 @@ public class CookieGameplayScripts : MonoBehaviour
 
     void Start()
     {
-        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
+        if (GameManager.instance.player.CookieModeLang == EnumHelpers.Lang.Fa)
         {
             allCookieLevels = GameManager.instance.allCookieFaLevels;
         }
@@ -78,8 +78,7 @@ public class CookieGameplayScripts : MonoBehaviour
         {
             allCookieLevels = GameManager.instance.LoadCookieLevels();
         }
-        // The language is overwritten only after the level list was picked, so the list follows
-        // the previous selectedLang while the completed-levels list below follows the player's
+        // The level list above and the completed-levels list below both follow the player's
         // mode language.
         GameManager.instance.selectedLang = GameManager.instance.player.CookieModeLang;
         totalNumberOfLevels = allCookieLevels.Count;
@@ -240,9 +239,10 @@ public class CookieGameplayScripts : MonoBehaviour
                         keyAnswerAward = Mathf.FloorToInt((word.Length * 1.5f));
                     }
                     StartCoroutine(RevealWord(answerCellNumbers, isKeyAnswer, keyAnswerAward));
-                    // Every correct word is stored, not only key words, so the saved list grows
-                    // with all answers found.
-                    SaveUsedKeyAnswers(word);
+                    // Only a key word paid here is stored, so a word found as a plain answer
+                    // still pays where it is a key word.
+                    if (isKeyAnswer)
+                        SaveUsedKeyAnswers(word);
                     playerCorrectAnswers.Add(word);
 
                     foreach (var cookie in LineRendererCookie.instance.pickedObjects)

@@ -87,8 +87,9 @@ public class CookieLevelScript
         }
 
         LetterContainer.instance.PlaceLetters(currentLevel);
+        var cookieLevelStatus = GameManager.instance.selectedLang == EnumHelpers.Lang.Fa ? GameManager.instance.cookieFaLevelStatus : GameManager.instance.cookieEnLevelStatus;
         // Key answers join the sorted tiles only for levels that have an entry in the status map.
-        TileManager.instance.PlaceTiles(GameManager.instance.cookieFaLevelStatus.Keys.Contains(currentLevel.LevelNumber));
+        TileManager.instance.PlaceTiles(cookieLevelStatus.Keys.Contains(currentLevel.LevelNumber));
         TapsellManager.instance.LoadAd();
         GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, GameManager.instance.selectedMode.ToString() + "_New", currentLevel.LevelNumber.ToString().PadLeft(6, '0'));
         TutorialScript.instance.CheckForCookieTutorialLoadLevel(currentLevel);
@@ -116,7 +117,7 @@ public class CookieLevelScript
             CookieGameplayScripts.savedDiscovered = string.Empty;
         // For a level whose status entry is false, all normal answers are revealed, plus the key
         // answers already in the used list.
-        if (GameManager.instance.cookieFaLevelStatus.Keys.Contains(currentLevel.LevelNumber) && !GameManager.instance.cookieFaLevelStatus.FirstOrDefault(c => c.Key == currentLevel.LevelNumber).Value)
+        if (cookieLevelStatus.Keys.Contains(currentLevel.LevelNumber) && !cookieLevelStatus.FirstOrDefault(c => c.Key == currentLevel.LevelNumber).Value)
         {
             List<int> range = new List<int>();
             foreach (var item in currentLevel.AnswersCellNumbers)

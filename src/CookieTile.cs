@@ -45,9 +45,7 @@ public class CookieTile : MonoBehaviour
                 {
                     SetLetter();
                     var initialScale = letterText.transform.localScale;
-                    // The y value uses initialScale.z, so the pop is only uniform while the tile's
-                    // y and z scales are equal.
-                    var finalScale = new Vector3(initialScale.x * 2, initialScale.z * 2, initialScale.z * 2);
+                    var finalScale = new Vector3(initialScale.x * 2, initialScale.y * 2, initialScale.z * 2);
                     letterText.gameObject.transform.DOScale(finalScale, 0.2f).SetEase(Ease.Linear).OnComplete(() =>
                     {
                         letterText.gameObject.transform.DOScale(initialScale, 0.9f).SetEase(Ease.OutBounce);

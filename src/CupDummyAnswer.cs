@@ -21,6 +21,7 @@ public class CupDummyAnswer : MonoBehaviour
     [HideInInspector] public int counter;
     [HideInInspector] public int currentCupPrizeCount;
     [HideInInspector] public bool isShaking;
+    Vector3 initialScale;
     public List<GameObject> coins;
     public Transform coinBox;
     public GameObject coinContainer;
@@ -36,6 +37,7 @@ public class CupDummyAnswer : MonoBehaviour
         {
             instance = this;
         }
+        initialScale = transform.localScale;
     }
 
     public void Start()
@@ -81,10 +83,9 @@ public class CupDummyAnswer : MonoBehaviour
     public void SetCounterText()
     {
         this.answerCounterText.text = counter.ToString().faConvert() + "<size=70>" + " / ".faConvert() + "</size>" + currentCupPrizeCount.ToString().faConvert();
-        var initialScale = gameObject.transform.localScale;
         var scaleToApply = new Vector3(initialScale.x * 1.3f, initialScale.y * 1.3f, initialScale.z * 1.3f);
-        // Pulses 1.3x and back; the return tween targets the scale read before the pulse, so it
-        // settles even if SetCounterText is called again mid-pulse.
+        // Pulses 1.3x and back; both tweens start from the scale read on Awake, so it settles
+        // even if SetCounterText is called again mid-pulse.
         gameObject.transform.DOScale(scaleToApply, 0.1f).OnComplete(() =>
         {
             gameObject.transform.DOScale(initialScale, 0.8f);
@@ -106,15 +107,15 @@ public class CupDummyAnswer : MonoBehaviour
 
     public void ReleasePrize()
     {
-        // Shaking stops right away, but the counter is reduced only after the coin animation ends,
-        // so a second call during the animation also passes this check and starts another payout.
-        if (counter >= currentCupPrizeCount )
+        // The counter is reduced only after the coin animation ends, so a call while its coins
+        // are shown starts no second payout.
+        if (counter >= currentCupPrizeCount && !coinContainer.activeSelf)
         {
             StartCoroutine(AnimateCoins());
 
             isShaking = false;
             DOTween.Kill("cupShake");
-            gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+            gameObject.transform.rotation = Quaternion.identity;
         }
     }
 

@@ -28,8 +28,8 @@ public class DonutDrag : MonoBehaviour
             transform.DOScale(scales[1], 0.3f);
             transform.DOLocalMoveY(0.7f, 0.3f);
         }
-        // This runs for every donut on any drag start, not just the picked one.
-        if (!GetComponent<Donut>().Isfixed)
+        // Only the picked donut turns the hints off; its drag end turns them on again.
+        if (gameObject == gesture.pickedObject && !GetComponent<Donut>().Isfixed)
             HintScript.instance.DisableHintButtons();
     }
 

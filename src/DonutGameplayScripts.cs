@@ -23,7 +23,7 @@ public class DonutGameplayScripts : MonoBehaviour
         }
 
         // Patterns and levels are the sets of the selected Donut mode.
-        if (GameManager.instance.selectedLang == EnumHelpers.Lang.Fa)
+        if ((GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2 ? GameManager.instance.player.DonutMode2Lang : GameManager.instance.player.DonutMode1Lang) == EnumHelpers.Lang.Fa)
         {
             allPatterns = GameManager.instance.allFaPatterns;
             allDonutLevels = GameManager.instance.selectedMode == EnumHelpers.GameplayModes.DonutMode_2 ? GameManager.instance.allDonut2FaLevels : GameManager.instance.allDonut1FaLevels;
@@ -40,7 +40,7 @@ public class DonutGameplayScripts : MonoBehaviour
             GeneralGameplayScripts.instance.donutOriginalScale = GeneralGameplayScripts.instance.donut.transform.localScale;
 
             // This replaces the language chosen before setup with the player's language for this
-            // mode; the level source above was picked from the earlier value.
+            // mode, which the level source above was picked from.
             GameManager.instance.selectedLang = GameManager.instance.player.DonutMode1Lang;
         }
         else

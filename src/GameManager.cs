@@ -853,21 +853,22 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The FaEn string ("Fa" or "En") replaces "Fa" in the key name, which picks the pref key the
-	/// status is written to.
+	/// The FaEn string ("Fa" or "En") picks that language's status map, and replaces "Fa" in the
+	/// key name, which picks the pref key the status is written to.
 	/// </summary>
 	public void SaveCookieLevelStatus(int levelNumber, bool status, string FaEn)
 	{
-		if (cookieFaLevelStatus.Keys.Contains(levelNumber))
+		var cookieLevelStatus = FaEn == "Fa" ? cookieFaLevelStatus : cookieEnLevelStatus;
+		if (cookieLevelStatus.Keys.Contains(levelNumber))
 		{
-			cookieFaLevelStatus[levelNumber] = status;
+			cookieLevelStatus[levelNumber] = status;
 		}
 		else
 		{
-			cookieFaLevelStatus.Add(levelNumber, status);
+			cookieLevelStatus.Add(levelNumber, status);
 		}
 
-		string cookieFaLevelStatusString = JsonConvert.SerializeObject(cookieFaLevelStatus);
+		string cookieFaLevelStatusString = JsonConvert.SerializeObject(cookieLevelStatus);
 		string playerPrefs = "cookieFaLevelStatus".Replace("Fa", FaEn);
 		ObscuredPrefs.SetString(playerPrefs, cookieFaLevelStatusString);
 	}

@@ -184,13 +184,13 @@ public class GeneralGameplayScripts : MonoBehaviour
 
     void RandomizeDonutSprite()
     {
-        int index = Random.Range(0, donutSprites.Count - 1);
+        int index = Random.Range(0, donutSprites.Count);
         donutSprite = donutSprites[index];
 
     }
     void RandomizeBackground()
     {
-        int index = Random.Range(0, BackgroundSprites.Count - 1);
+        int index = Random.Range(0, BackgroundSprites.Count);
         background.sprite = BackgroundSprites[index];
     }
 

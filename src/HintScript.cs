@@ -277,12 +277,12 @@ public class HintScript : MonoBehaviour
         var swapCounts = Mathf.FloorToInt(notFixedDonuts.Count / 2);
         for (int i = 0; i < swapCounts; i++)
         {
-            // Random.Range with int arguments excludes the upper bound, so passing Count - 1 never
-            // picks the last remaining donut in that draw.
-            int rand = UnityEngine.Random.Range(0, notFixedDonuts.Count - 1);
+            // Random.Range with int arguments excludes the upper bound, so passing Count lets any
+            // remaining donut be drawn.
+            int rand = UnityEngine.Random.Range(0, notFixedDonuts.Count);
             var firstDonut = notFixedDonuts[rand];
             notFixedDonuts.RemoveAt(rand);
-            rand = UnityEngine.Random.Range(0, notFixedDonuts.Count - 1);
+            rand = UnityEngine.Random.Range(0, notFixedDonuts.Count);
             var secondDonut = notFixedDonuts[rand];
             notFixedDonuts.RemoveAt(rand);
             GeneralGameplayScripts.instance.SwapDonutPositions(firstDonut, secondDonut, false, false, false, true);

@@ -1,7 +1,7 @@
 /*
  * Builds one vertical column of letter tiles from CharList, centred on the column's origin. It
  * places the arrows one unit past each end, then picks the tile that lines up with the column's
- * world height. allTiles must already be a list, because SetCharacters only appends to it.
+ * height in the container. allTiles must already be a list, because SetCharacters only appends to it.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -51,9 +51,10 @@ public class JellyColumn : MonoBehaviour
     }
     int FindIndexByPositionY()
     {
-        // Needs an exact float match with the world y. If nothing matches, FirstOrDefault returns
-        // a default pair whose key is 0, and the tile with Index 0 becomes active.
-        var result = JellyContainer.instance.referenceYs.FirstOrDefault(r => r.Value == this.transform.position.y).Key;
+        // Needs an exact float match with the local y the column was snapped to. If nothing
+        // matches, FirstOrDefault returns a default pair whose key is 0, and the tile with Index 0
+        // becomes active.
+        var result = JellyContainer.instance.referenceYs.FirstOrDefault(r => r.Value == this.transform.localPosition.y).Key;
         return result;
     }
 }

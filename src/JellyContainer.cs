@@ -38,9 +38,14 @@ public class JellyContainer : MonoBehaviour
         EnableDrag();
     }
 
+    public void OnDisable()
+    {
+        DisableDrag();
+    }
+
     /// <summary>
     /// Subscribing again without DisableDrag first adds the handlers twice, so each gesture runs
-    /// them twice.
+    /// them twice; OnDisable removes them, so a disable and enable adds them once.
     /// </summary>
     public void EnableDrag()
     {

@@ -35,8 +35,8 @@ public class LevelFinishCharacter : MonoBehaviour
 		prize.SetActive(true);
 		character.SetActive(false);
 		prize.transform.localScale = new Vector3(10, 10, 10);
-		// An all-zero quaternion is written here as the start rotation before the 90 degree turn.
-		prize.transform.rotation = new Quaternion(0, 0, 0, 0);
+		// The identity rotation is the start rotation before the 90 degree turn.
+		prize.transform.rotation = Quaternion.identity;
 		prize.transform.DOScale(35, 0.7f).SetEase(Ease.OutBounce).OnComplete(() =>
 		{
 			prize.transform.DOScale(25, 0.7f).OnComplete(() =>

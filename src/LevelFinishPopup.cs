@@ -245,7 +245,7 @@ public class LevelFinishPopup : MonoBehaviour
 
             GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete,
                 gameMode + "_New", currentLevelNumber.ToString().PadLeft(6, '0'),
-                GameManager.instance.player.BaghlavaCount + baghlavaReward);
+                GameManager.instance.player.BaghlavaCount);
 
             CheckForDonutLevelsCombine();
         }

@@ -52,8 +52,9 @@ public class LevelScript
             nextLevel = currentLevel.LevelNumber + 1;
         }
 
-        // This comparison assumes level numbers run from 0 up to Count - 1 without gaps.
-        if (nextLevel >= allselectedModeLevels.Count)
+        // Compared with the highest level number, so a mode whose numbers have gaps still reaches
+        // its last levels.
+        if (nextLevel > allselectedModeLevels.Max(l => l.LevelNumber))
         {
             PopupManager.instance.ShowAllLevelsFinishedPanel();
             return false;

@@ -347,9 +347,10 @@ public class LevelSelectManager : MonoBehaviour
                 {
                     // Cookie status is keyed by the zero-based level index, so tile 5 looks up key
                     // 4; true means Complete and false means InComplete.
-                    if (GameManager.instance.cookieFaLevelStatus.Keys.Contains(levelTileClone.LevelNumber - 1))
+                    var cookieLevelStatus = selectedLang == EnumHelpers.Lang.Fa ? GameManager.instance.cookieFaLevelStatus : GameManager.instance.cookieEnLevelStatus;
+                    if (cookieLevelStatus.Keys.Contains(levelTileClone.LevelNumber - 1))
                     {
-                        if (GameManager.instance.cookieFaLevelStatus.FirstOrDefault(c => c.Key == levelTileClone.LevelNumber - 1).Value)
+                        if (cookieLevelStatus.FirstOrDefault(c => c.Key == levelTileClone.LevelNumber - 1).Value)
                         {
                             levelTileClone.LevelState = EnumHelpers.LevelState.Complete;
                         }

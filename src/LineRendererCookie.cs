@@ -34,11 +34,17 @@ public class LineRendererCookie : MonoBehaviour
     }
 
     /// <summary>
-    /// Handlers are added again on every enable; pairing with DisableDrag keeps them from doubling.
+    /// Handlers are added again on every enable and removed on every disable, so they never
+    /// double or outlive the object.
     /// </summary>
     public void OnEnable()
     {
         EnableDrag();
+    }
+
+    public void OnDisable()
+    {
+        DisableDrag();
     }
 
     public void EnableDrag()

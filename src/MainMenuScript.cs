@@ -464,6 +464,8 @@ public class MainMenuScript : MonoBehaviour
 			{
 				// default langauge
 				languageToUnlock = EnumHelpers.Lang.Fa;
+				// default coin needed, for the modes that set no price of their own
+				coinNeededToUnlock = 2000;
 				gameModeToUnlock = modeType;
 				// retrieve language for current mode from player data
 				if (modeType == EnumHelpers.GameplayModes.DonutMode_1)
@@ -870,6 +872,9 @@ public class MainMenuScript : MonoBehaviour
 			{
 				// difference in hours
 				var differenceInHours = GameManager.instance.player.RegistrationDate.Hour - DateTime.Now.Hour;
+				// past the registration hour of day, the hours left run on through midnight
+				if (differenceInHours < 0)
+					differenceInHours += 24;
 
 				// if difference is ok, show cta
 				if (differenceInHours >= 0)

@@ -104,8 +104,8 @@ public class OnlineGameplayScripts : MonoBehaviour
     {
         if (!instance.isPause)
         {
-            // Unscaled time, so this keeps counting even if Time.timeScale is changed; it is only
-            // reset when the component is recreated.
+            // Unscaled time, so this keeps counting even if Time.timeScale is changed; a reset or
+            // replay starts it again from zero.
             timer += Time.unscaledDeltaTime;
         }
     }
@@ -250,11 +250,11 @@ public class OnlineGameplayScripts : MonoBehaviour
         // this is 0/0.
         float newFillAmount = (float)playerScore / (float)(playerScore + opponentScore);
         var diff = newFillAmount - currentFillAmount;
-        // Five steps 0.05 s apart; the last step sets 4/5 of the gap, so the bar stops short of
+        // Five steps 0.05 s apart; the last step sets the whole gap, so the bar ends at
         // newFillAmount.
         for (int i = 0; i < 5; i++)
         {
-            playerScoreBar.GetComponent<Image>().fillAmount = currentFillAmount + (i * (diff/5));
+            playerScoreBar.GetComponent<Image>().fillAmount = currentFillAmount + ((i + 1) * (diff/5));
             yield return new WaitForSeconds(0.05f);
         }
         Color myColor;
@@ -349,6 +349,7 @@ public class OnlineGameplayScripts : MonoBehaviour
         opponentScoreText.text = "0";
         playerScoreBar.GetComponent<Image>().fillAmount = .5f;
         levelIndex = 0;
+        timer = 0;
         TimerScript.instance.finishPopup.SetActive(false);
         // Each match runs for 120 seconds.
         TimerScript.instance.timer = 120f;
@@ -389,6 +390,7 @@ public class OnlineGameplayScripts : MonoBehaviour
         opponentScoreText.text = "0";
         playerScoreBar.GetComponent<Image>().fillAmount = .5f;
         levelIndex = 0;
+        timer = 0;
         TimerScript.instance.finishPopup.SetActive(false);
         TimerScript.instance.timer = 120f;
         OnlineHelpScript.instance.lockImage.SetActive(true);

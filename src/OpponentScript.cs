@@ -136,7 +136,7 @@ public class OpponentScript : MonoBehaviour
             float randTime = Random.Range(opponentParams[0], opponentParams[1]);
             Debug.Log("Random Time: " + randTime);
             yield return new WaitForSeconds(randTime);
-            // A pause during the wait also leaves isCalculating true, stopping further attempts.
+            // A pause during the wait skips this answer; the next attempt starts once play resumes.
             if (!OnlineGameplayScripts.instance.isPause)
             {
                 float randChance = Random.Range(0f, 1f);
@@ -150,8 +150,8 @@ public class OpponentScript : MonoBehaviour
                     OnlineGameplayScripts.instance.opponentScoreText.text = OnlineGameplayScripts.instance.opponentScore.ToString();
                     StartCoroutine(OnlineGameplayScripts.instance.UpdateScoreBar());
                 }
-                isCalculating = false;
             }
+            isCalculating = false;
         }
     }
 

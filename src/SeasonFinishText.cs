@@ -7,9 +7,16 @@ using UnityEngine;
 /// </summary>
 public class SeasonFinishText : MonoBehaviour
 {
+	List<Vector3> scales;
+
+	// Read once, so a pulse cut off by a disable never becomes the next base scale.
+	public void Awake()
+	{
+		scales = ScaleHelper.GenerateScales(transform.localScale, 1.2f, 2);
+	}
+
 	public void OnEnable()
 	{
-		List<Vector3> scales = ScaleHelper.GenerateScales(transform.localScale, 1.2f, 2);
 		Sequence mySeq = DOTween.Sequence();
 		mySeq.PrependInterval(0.5f);
 		mySeq.Append(transform.DOScale(scales[1], 0.5f));

@@ -84,13 +84,13 @@ public class StoryTeller : MonoBehaviour
 
     public void ShowCurrentEpisode()
     {
-        musicAudioSource.mute = true;
-
-        // Takes the first node with this episode number. With no match the scene never opens, but
-        // the music stays muted.
+        // Takes the first node with this episode number. With no match the scene never opens, and
+        // the music plays on.
         currentNode = GameManager.instance.allStory.FirstOrDefault(n => n.EpisodeNumber == currentEpisode);
 
         if (currentNode == null) return;
+
+        musicAudioSource.mute = true;
 
         storyContainers.SetActive(true);
         isActive = true;
@@ -104,11 +104,11 @@ public class StoryTeller : MonoBehaviour
 
     public void ShowEpisode(int episodeNumber)
     {
-        musicAudioSource.mute = true;
-
         currentNode = GameManager.instance.allStory.FirstOrDefault(n => n.EpisodeNumber == episodeNumber);
 
         if (currentNode == null) return;
+
+        musicAudioSource.mute = true;
 
         storyContainers.SetActive(true);
         isActive = true;

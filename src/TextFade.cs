@@ -23,8 +23,9 @@ public class TextFade : MonoBehaviour
 	}
 	public void DisappearText()
 	{
-		// Stops a pending fade-out before hiding the text almost instantly.
+		// Stops a pending fade-out and the fade-in before hiding the text almost instantly.
 		StopAllCoroutines();
+		DOTween.Kill(GetComponent<UnityEngine.UI.Text>());
 		GetComponent<UnityEngine.UI.Text>().DOFade(0,0.01f);
 	}
 }

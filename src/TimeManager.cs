@@ -18,14 +18,16 @@ public class TimeManager : MonoBehaviour
     {
         unbiasedTimerEndTimestamp = ReadTimestamp("energytimer", UnbiasedTime.Instance.Now());
         var playerEnergy = GameManager.instance.playerExtra.Energy;
-        var calculatedEnergy = playerEnergy + (UnbiasedTime.Instance.Now() - unbiasedTimerEndTimestamp).Minutes;
+        var elapsedMinutes = (int)(UnbiasedTime.Instance.Now() - unbiasedTimerEndTimestamp).TotalMinutes;
+        var calculatedEnergy = playerEnergy + elapsedMinutes;
 
         if (calculatedEnergy > 30)
             calculatedEnergy = 30;
 
         GameManager.instance.playerExtra.Energy = calculatedEnergy;
         GameManager.instance.playerExtra.Save();
-        WriteTimestamp("energytimer", unbiasedTimerEndTimestamp);
+        // The timestamp moves on by the minutes counted, so each minute adds energy once.
+        WriteTimestamp("energytimer", unbiasedTimerEndTimestamp.AddMinutes(elapsedMinutes));
     }
 
     public static DateTime ReadTimestamp(string key, DateTime defaultValue)

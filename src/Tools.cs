@@ -24,13 +24,9 @@ public class Tools : MonoBehaviour
 
     public static void Save_Image(Texture2D image)
     {
-        // An existing file is never overwritten, so a later screenshot keeps the first saved
-        // image.
-        if (!File.Exists(Application.persistentDataPath + "/shareImage.png"))
-        {
-            string n = Application.persistentDataPath + "/shareImage.png";
-            File.WriteAllBytes(n, image.EncodeToPNG());
-        }
+        // Each screenshot overwrites the last one, so the newest image is shared.
+        string n = Application.persistentDataPath + "/shareImage.png";
+        File.WriteAllBytes(n, image.EncodeToPNG());
     }
 
     public static void NativeShare_Image(string screenShotPath)

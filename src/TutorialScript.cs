@@ -972,7 +972,7 @@ public class TutorialScript : MonoBehaviour
         // One loop takes 5.1 s: fade in, shrink, drag through p2 to p3 at 0.8 s per leg, grow
         // back, fade out, then wait 1.5 s.
         Sequence mySequence = DOTween.Sequence();
-        mySequence.Append(hintHand.GetComponent<Image>().DOFade(255f, 0.5f));
+        mySequence.Append(hintHand.GetComponent<Image>().DOFade(1f, 0.5f));
         mySequence.Append(hintHand.transform.DOScale(new Vector3(0.25f, 0.25f, 0.25f), 0.5f));
         mySequence.Append(hintHand.transform.DOMove(p2Pos, 0.8f));
         mySequence.Append(hintHand.transform.DOMove(p3Pos, 0.8f));

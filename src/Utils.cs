@@ -72,6 +72,7 @@ public class Utils : MonoBehaviour
         MyImage.ReadPixels (new Rect (0, 0, Screen.width, Screen.height), 0, 0);
         MyImage.Apply ();
         byte[] dataToSave = MyImage.EncodeToPNG();
+        Destroy(MyImage);
 
         string destination = Application.persistentDataPath + "/MyImage.png";
         File.WriteAllBytes(destination, dataToSave);

@@ -123,7 +123,7 @@ public class WheelOfChance : MonoBehaviour
             buttonBG.GetComponent<Image>().color = new Color(buttonBG.GetComponent<Image>().color.r, buttonBG.GetComponent<Image>().color.g, buttonBG.GetComponent<Image>().color.b, 1f);
         }
         rotateButton.interactable = true;
-        wheel.transform.rotation = new Quaternion(0, 0, 0, 0);
+        wheel.transform.rotation = Quaternion.identity;
     }
 
     /// <summary>

@@ -45,7 +45,7 @@ public class RequestManager : MonoBehaviour
         // sign-up or login.
         if (input.GetType() != typeof(RegisterInput) && input.GetType() != typeof(LoginInput))
         {
-            (input as BaseInput).Version = float.Parse(UnityEngine.Application.version);
+            (input as BaseInput).Version = float.Parse(UnityEngine.Application.version, System.Globalization.CultureInfo.InvariantCulture);
             (input as BaseInput).UserToken = GameManager.instance.playerExtra.UserToken;
         }
         // Wraps the caller's callback so it runs for the finished, error, aborted and both timeout
@@ -220,7 +220,7 @@ class RegisterWebServices : MonoBehaviour
         var loginInput = new LoginInput();
         loginInput.UserName = GameManager.instance.player.UserName;
         loginInput.Password = GameManager.instance.player.Password;
-        loginInput.Version = float.Parse(UnityEngine.Application.version);
+        loginInput.Version = float.Parse(UnityEngine.Application.version, System.Globalization.CultureInfo.InvariantCulture);
 
         var webServiceSignUp = RequestManager.GetWebService(WebServiceRepository.WebServiceName.Login);
         RequestManager.SendRequest(loginInput, webServiceSignUp, OnGetUserTokenFinished);
@@ -257,7 +257,7 @@ class RegisterWebServices : MonoBehaviour
         {
             UserName = GameManager.instance.player.UserName,
             Password = GameManager.instance.player.Password,
-            Version = float.Parse(UnityEngine.Application.version),
+            Version = float.Parse(UnityEngine.Application.version, System.Globalization.CultureInfo.InvariantCulture),
             ClientCode = GameManager.instance.CheckClientCode()
         };
         var webServiceSignUp = RequestManager.GetWebService(WebServiceRepository.WebServiceName.SignUp);
@@ -277,8 +277,8 @@ class RegisterWebServices : MonoBehaviour
     }
     /// <summary>
     /// On a successful reply, stores the token and referral code, saves, then follows
-    /// AfterSignUpAction. With no reply or a non-success status, it clears the generated
-    /// credentials and saves, so the player keeps no account details.
+    /// AfterSignUpAction. With no reply, a non-success status or an error reply, it clears the
+    /// generated credentials and saves, so the player keeps no account details.
     /// </summary>
     static void OnAutoSignUpFinished(HTTPRequest originalRequest, HTTPResponse response)
     {
@@ -287,7 +287,10 @@ class RegisterWebServices : MonoBehaviour
             var resultJson = JObject.Parse(response.DataAsText);
             if (RequestManager.HasError(resultJson))
             {
-
+                GameManager.instance.player.UserName = string.Empty;
+                GameManager.instance.player.Password = string.Empty;
+                GameManager.instance.player.Save();
+                return;
             }
 
 
@@ -330,7 +333,7 @@ class RegisterWebServices : MonoBehaviour
             UserName = username,
             Password = password,
             ReferralCode = referralCode,
-            Version = float.Parse(UnityEngine.Application.version),
+            Version = float.Parse(UnityEngine.Application.version, System.Globalization.CultureInfo.InvariantCulture),
             UserToken = GameManager.instance.playerExtra.UserToken,
             DeviceId = SystemInfo.deviceUniqueIdentifier
         };
@@ -371,7 +374,7 @@ class RegisterWebServices : MonoBehaviour
             UserName = username,
             Password = password,
             ReferralCode = referralCode,
-            Version = float.Parse(UnityEngine.Application.version),
+            Version = float.Parse(UnityEngine.Application.version, System.Globalization.CultureInfo.InvariantCulture),
             UserToken = GameManager.instance.playerExtra.UserToken,
             DeviceId = SystemInfo.deviceUniqueIdentifier
         };
@@ -451,7 +454,7 @@ class RegisterWebServices : MonoBehaviour
         {
             UserName = username,
             Password = password,
-            Version = float.Parse(UnityEngine.Application.version),
+            Version = float.Parse(UnityEngine.Application.version, System.Globalization.CultureInfo.InvariantCulture),
             ClientCode = GameManager.instance.CheckClientCode()
         };
         var webServiceUpdate = RequestManager.GetWebService(WebServiceRepository.WebServiceName.Login);

@@ -113,7 +113,8 @@ public class CookieTests : GameTest
         Assert.Contains("کلمه معناداری بسازی", TutorialScript.instance.BubbleText.text);
         Trace(decoy);
         Assert.Equal(5, PlayerPrefs.GetInt("dummyAnswerCounter", 0));
-        Run("call CupDummyAnswer.ReleasePrize", "wait 2");
+        // A second tap while the coins fly pays nothing more.
+        Run("call CupDummyAnswer.ReleasePrize", "wait 0.2", "call CupDummyAnswer.ReleasePrize", "wait 2");
         Assert.Equal(10, Coins);
         Assert.Equal("0<size=70> / </size>10", CupDummyAnswer.instance.answerCounterText.text);
         Assert.Equal(0, Revealed);
@@ -198,6 +199,20 @@ public class CookieTests : GameTest
         game.Wait(2);
         Assert.True(LevelFinishPopup.instance.gameObject.activeInHierarchy);
         Assert.Equal("{\"" + WithKey + "\":false}", ObscuredPrefs.GetString("cookieFaLevelStatus"));
+    }
+
+    [Fact]
+    public void TheMenusCookieButtonOpensThePlayersLanguageAndItsStatusIsKeptApart()
+    {
+        Open(1);
+        GameManager.instance.player.isCookie_En_Unlocked = true;
+        Run("call CookieGameplayScripts.BackToMainMenu", "wait 2", "call MainMenuScript.ChangeLanguage CookieMode", "call MainMenuScript.LoadCookieMode", "wait 2");
+        Assert.Equal("e04-001", Level.LevelId);
+        Level.Answers.ForEach(a => Trace(a));
+        game.Wait(2);
+        Assert.Equal("{\"0\":true}", ObscuredPrefs.GetString("cookieEnLevelStatus"));
+        Assert.Empty(GameManager.instance.cookieFaLevelStatus);
+        Assert.Equal(new[] { "e04-001" }, GameManager.instance.player.CookieModeEnCompletedLevels);
     }
 
     [Fact]

@@ -215,6 +215,21 @@ public class GameplayTests : GameTest
         Solve();
         Run("wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("currentEpisode", 0));
+
+        // Skipped while its title still fades in, the next episode's title stays hidden.
+        Player.DonutMode1FaCompletedLevels.AddRange(GameManager.instance.allDonut1FaLevels.Skip(8).Take(7).Select(l => l.LevelId));
+        Run("call GeneralGameplayScripts.BackToMainMenu", "wait 2", "call MainMenuScript.OnPointerDownPlay", "call MainMenuScript.SelectMode DonutMode_1", "wait 1",
+            "call LevelTile(Clone)#16/LevelTile.LoadLevel", "wait 1.6");
+        Assert.Contains("Title: قسمت 1", Run("show"));
+        Run("tap Story/Container/Skip", "wait 4");
+        Assert.Equal(0, StoryTeller.instance.titleText.color.a);
+
+        // Past the last episode no story opens, and the music plays on.
+        PlayerPrefs.SetInt("currentEpisode", GameManager.instance.allStory.Count);
+        Run("call GeneralGameplayScripts.BackToMainMenu", "wait 2", "call MainMenuScript.OnPointerDownPlay");
+        Open("DonutMode_1", 16);
+        Assert.False(StoryTeller.instance.storyContainers.activeSelf);
+        Assert.False(StoryTeller.instance.musicAudioSource.mute);
     }
 
     [Fact]
@@ -314,6 +329,9 @@ public class GameplayTests : GameTest
         Drag(free, new Vector3(40, 40, 0));
         Assert.Equal(2, free.Index);
         Assert.InRange(Tools.CalcDistance(home, free.transform.position), 0, 1e-4);
+        // A drag that starts on the locked piece leaves the hints on.
+        Run($"drag {At(Board.donutList[0].FixedPosition)} 40,40", "wait 1");
+        Assert.True(HintScript.instance.WordHintButton.interactable);
     }
 
     [Fact]

@@ -48,6 +48,8 @@ public class JellyTests : GameTest
     {
         StartGame();
         Run("load JellyGameplay", "wait 1");
+        // Columns snap within their container, which need not sit at the world's origin.
+        JellyContainer.instance.transform.position = new UnityEngine.Vector3(0, 1, 0);
         var columns = JellyContainer.instance.allColumns;
         // Slides one column far past either end, where its first or last tile becomes active,
         // choosing a column and end that spell no answer.
@@ -59,7 +61,7 @@ public class JellyTests : GameTest
         var (column, upward, endTile, spelled) = moves.First();
         string shown = Slide(column, upward ? 10 : -10);
         Assert.Same(endTile, column.activeTile);
-        Assert.Equal(-0.7f * endTile.Index, column.transform.position.y, 3);
+        Assert.Equal(-0.7f * endTile.Index, column.transform.localPosition.y, 3);
         Assert.Contains("Canvas/Word: " + spelled, shown);
         Assert.All(columns.SelectMany(c => c.allTiles), t => Assert.False(t.IsCorrect));
     }

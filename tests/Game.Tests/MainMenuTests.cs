@@ -32,6 +32,11 @@ public class MainMenuTests : GameTest
     public void PlayShowsLocksAndStarsAndALockedModeSellsItsKey()
     {
         StartGame();
+        // A mode with no price of its own asks the default 2000, whatever was tapped before.
+        Assert.Contains("UnlockButton/Text: با 1000 سکه", Run("call MainMenuScript.OnPointerDownPlay", "call MainMenuScript.SelectMode DonutMode_1", "show"));
+        Assert.Contains("UnlockButton/Text: با 2000 سکه", Run("call MainMenuScript.CloseNotEnoughStarsPanel", "call MainMenuScript.ChangeLanguage CookieMode",
+            "call MainMenuScript.SelectMode CookieMode", "show"));
+        Run("call MainMenuScript.CloseNotEnoughStarsPanel", "call MainMenuScript.ChangeLanguage CookieMode", "call MainMenuScript.CloseModeSelect");
         Player.DonutMode1FaCompletedLevels.AddRange(Enumerable.Range(1, 22).Select(i => "f01-" + i));
         var modes = Run("call MainMenuScript.OnPointerDownPlay", "show");
         Assert.Contains("ModeSelect/Donut1/StarCount: 1", modes);
@@ -252,6 +257,14 @@ public class MainMenuTests : GameTest
         Assert.Contains("CoinCount: 25", GameHost.Show());
         Assert.False(SpiderScript.instance.gameObject.activeSelf);
         Assert.False(SpiderScript.instance.IsSpideyTime());
+    }
+
+    [Fact]
+    public void EnergyCountsEachMinuteSinceTheStoredTimeOnce()
+    {
+        TimeManager.WriteTimestamp("energytimer", DateTime.Now.AddMinutes(-5.5));
+        StartGame();
+        Assert.Equal(5, GameManager.instance.playerExtra.Energy);
     }
 
     [Fact]

@@ -76,6 +76,9 @@ public class OnlineTests : GameTest
         Assert.DoesNotContain("FinishPopup/Text", replay);
         Assert.Contains("PlayerScore: 0", replay);
         Assert.Contains("Timer: 120", replay);
+        // The replay's answer times count from its own start.
+        Run(Trace(Match.onlineLevelScript.currentLevels[0].DummyAnswers[0]), "wait 1");
+        Assert.InRange(float.Parse(Match.levelLogs[0].CookieAnswerLogs[0].AnswerTime, CultureInfo.InvariantCulture), 0, 5);
         Run("wait 121");
         Assert.Contains("scene MainMenu", Run("tap FinishPopup/BackToMainMenu", "wait 1", "show"));
     }
