@@ -121,6 +121,18 @@ public class CookieTests : GameTest
     }
 
     [Fact]
+    public void TwoDecoysInARowLeaveTheCupAtItsOwnSize()
+    {
+        int level = Levels.FindIndex(l => l.DummyAnswers.Count(d => d.Length > 2) > 1);
+        Open(level + 1, done: level);
+        var size = CupDummyAnswer.instance.transform.localScale;
+        Level.DummyAnswers.Where(d => d.Length > 2).Take(2).ToList().ForEach(d => Trace(d));
+        game.Wait(2);
+        Assert.Equal(2, CupDummyAnswer.instance.counter);
+        Assert.Equal(size, CupDummyAnswer.instance.transform.localScale);
+    }
+
+    [Fact]
     public void ADecoyOnAnEarlierLevelDoesNotCount()
     {
         PlayerPrefs.SetInt("dummyAnswerCounter", 4);

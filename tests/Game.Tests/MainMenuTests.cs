@@ -265,6 +265,11 @@ public class MainMenuTests : GameTest
         TimeManager.WriteTimestamp("energytimer", DateTime.Now.AddMinutes(-5.5));
         StartGame();
         Assert.Equal(5, GameManager.instance.playerExtra.Energy);
+        // Whole hours count too, up to the cap.
+        GameManager.instance.playerExtra.Energy = 0;
+        TimeManager.WriteTimestamp("energytimer", DateTime.Now.AddMinutes(-65.5));
+        game.Wait(1);
+        Assert.Equal(30, GameManager.instance.playerExtra.Energy);
     }
 
     [Fact]
