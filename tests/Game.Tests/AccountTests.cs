@@ -10,7 +10,7 @@ using Popup_Scripts;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 4: sign-up, login, initial data, leaderboard and referral against the server stand-in.</summary>
+/// <summary>Sign-up, login, initial data, leaderboard and referral against the server stand-in.</summary>
 public class AccountTests : GameTest
 {
     const string ServerTrouble = "ارتباط با سرور با مشکل مواجه شده است، لطفا دوباره تلاش نمایید";

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 6: Donut 1, Donut 2 and Bonza levels in the Gameplay scene, played from level select.</summary>
+/// <summary>Donut 1, Donut 2 and Bonza levels in the Gameplay scene, played from level select.</summary>
 public class GameplayTests : GameTest
 {
     static Player Player => GameManager.instance.player;

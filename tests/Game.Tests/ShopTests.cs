@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using VideoAd_Scripts;
 using Xunit;
 
-/// <summary>Issue 8: shop, billing and video ads.</summary>
+/// <summary>Shop, billing and video ads.</summary>
 public class ShopTests : GameTest
 {
     static Player Player => GameManager.instance.player;
