@@ -84,42 +84,42 @@ public class HintScript : MonoBehaviour
 
     /// <summary>
     /// selectedIndex is zero-based. With -1 a random unfixed donut is chosen; otherwise the given
-    /// slot is filled and the destination is treated as closed.
+    /// slot is filled as for a word hint.
     /// </summary>
     IEnumerator DiscoverOneLetter(int selectedIndex = -1)
     {
-        int firstDonutIndex;
-        bool destinationIsNotClosed;
+        int targetIndex;
+        bool isLetterHint;
         if (selectedIndex != -1)
         {
-            firstDonutIndex = selectedIndex;
-            destinationIsNotClosed = false;
+            targetIndex = selectedIndex;
+            isLetterHint = false;
         }
         else
         {
-            firstDonutIndex = UnityEngine.Random.Range(0, GeneralGameplayScripts.instance.donutList.Count);
-            destinationIsNotClosed = true;
+            targetIndex = UnityEngine.Random.Range(0, GeneralGameplayScripts.instance.donutList.Count);
+            isLetterHint = true;
             // This loops forever if every donut is fixed. Callers rely on EnableHintButtons
             // keeping the hint buttons off once no unfixed donut remains.
-            while (GeneralGameplayScripts.instance.donutList[firstDonutIndex].Isfixed)
+            while (GeneralGameplayScripts.instance.donutList[targetIndex].Isfixed)
             {
-                firstDonutIndex = UnityEngine.Random.Range(0, GeneralGameplayScripts.instance.donutList.Count);
+                targetIndex = UnityEngine.Random.Range(0, GeneralGameplayScripts.instance.donutList.Count);
             }
 
         }
-        var letterToFind = GeneralGameplayScripts.instance.charList[firstDonutIndex];
+        var letterToFind = GeneralGameplayScripts.instance.charList[targetIndex];
 
         // Donut.Index is one-based while charList and selectedIndex are zero-based, hence the +1.
         // For example, slot 0 matches the donut with Index 1.
-        Donut firstDonut = GeneralGameplayScripts.instance.donutList.FirstOrDefault(d => d.Index == firstDonutIndex + 1);
-        var duplicatedDonats = GeneralGameplayScripts.instance.donutList.Where(d => d.text == letterToFind).ToList();
+        Donut targetDonut = GeneralGameplayScripts.instance.donutList.FirstOrDefault(d => d.Index == targetIndex + 1);
+        var donutsWithLetter = GeneralGameplayScripts.instance.donutList.Where(d => d.text == letterToFind).ToList();
         // Only the first unfixed donut carrying the needed letter is moved. Duplicates of that
         // letter elsewhere are left where they are.
-        foreach (Donut donut in duplicatedDonats)
+        foreach (Donut donut in donutsWithLetter)
         {
             if (!donut.Isfixed)
             {
-                GeneralGameplayScripts.instance.SwapDonutPositions(donut, firstDonut, destinationIsNotClosed, !destinationIsNotClosed, false);
+                GeneralGameplayScripts.instance.SwapDonutPositions(donut, targetDonut, isLetterHint, !isLetterHint, false);
                 break;
             }
         }
@@ -182,7 +182,7 @@ public class HintScript : MonoBehaviour
         var answerIndexes = GeneralGameplayScripts.instance.currentPattern.AnswersIndex[notFoundWordsIndex[rand]].Split(',').ToList();
         foreach (var answerIndex in answerIndexes)
         {
-            var destinationDonut = GeneralGameplayScripts.instance.donutList.FirstOrDefault(d => d.Index == int.Parse(answerIndex.ToString()));
+            var destinationDonut = GeneralGameplayScripts.instance.donutList.FirstOrDefault(d => d.Index == int.Parse(answerIndex));
 
             // Cells that already hold the right letter, or are fixed, are marked fixed and
             // skipped. Only wrong cells trigger a swap, spaced half a second apart.
@@ -292,13 +292,13 @@ public class HintScript : MonoBehaviour
 
     }
 
-    public static IEnumerable<int> AllIndexesOf(List<string> str, string searchstring)
+    public static IEnumerable<int> AllIndexesOf(List<string> list, string searchstring)
     {
-        int minIndex = str.IndexOf(searchstring);
+        int minIndex = list.IndexOf(searchstring);
         while (minIndex != -1)
         {
             yield return minIndex;
-            minIndex = str.IndexOf(searchstring, minIndex + 1);
+            minIndex = list.IndexOf(searchstring, minIndex + 1);
         }
     }
     public void DisableHintButtons()

@@ -147,7 +147,7 @@ public class LevelFinishPopup : MonoBehaviour
             {
                 // For 10 answers: 10 × 3 + 4 = 34, then ceil(34 × 0.4) = 14 coins.
                 rewardCoin = GeneralGameplayScripts.instance.levelScript.currentLevel.Answers.Count * 3 + 4;
-                rewardCoin = (int)Mathf.CeilToInt((float)rewardCoin * 0.4f);
+                rewardCoin = Mathf.CeilToInt(rewardCoin * 0.4f);
 
                 if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.BonzaMode)
                 {
@@ -163,7 +163,7 @@ public class LevelFinishPopup : MonoBehaviour
             {
                 // Bonza coins are scaled again by 0.6 after the 0.4 step: 14 becomes ceil(8.4) =
                 // 9.
-                rewardCoin = (int)Mathf.CeilToInt((float)rewardCoin * 0.6f);
+                rewardCoin = Mathf.CeilToInt(rewardCoin * 0.6f);
             }
             addedCoin.text = "+" + rewardCoin;
             addedBaghlava.text = "+" + baghlavaReward;
@@ -405,16 +405,16 @@ public class LevelFinishPopup : MonoBehaviour
     public void AddPrizeToCoins()
     {
         // Int Range excludes the upper bound, so the base is 15 to 22.
-        var gau = UnityEngine.Random.Range(15, 23);
+        var basePrize = UnityEngine.Random.Range(15, 23);
 
         // Scales with the level: base 20 at level 200 gives floor(20 × 1.5) = 30 coins.
-        var drp = Mathf.FloorToInt(gau * (1 + ((float)number / 400)));
+        var prizeCoins = Mathf.FloorToInt(basePrize * (1 + ((float)number / 400)));
 
-        rewardCoin = rewardCoin + drp;
+        rewardCoin = rewardCoin + prizeCoins;
 
         addedCoin.text = "+" + rewardCoin;
 
-        GameManager.instance.player.CoinCount = GameManager.instance.player.CoinCount + drp;
+        GameManager.instance.player.CoinCount = GameManager.instance.player.CoinCount + prizeCoins;
 
         GameManager.instance.player.Save();
     }

@@ -96,16 +96,16 @@ public class LevelScript
             // Bonza fixes fewer letters as levels rise. For example, level 40 gives floor(60/25) =
             // 2 fixed letters and a starting offset of 40 % 6 + 1 = 5, so it fixes indexes 5 and 5
             // + ansCount, each only if inside CharList.
-            var bonzaAns = System.Math.Floor((double)(100 - currentLevel.LevelNumber) / 25);
-            var bonzaLetterPageInterval = (int)System.Math.Floor((double)(currentLevel.LevelNumber % 6)) + 1;
+            var fixedLetterCount = System.Math.Floor((double)(100 - currentLevel.LevelNumber) / 25);
+            var firstFixedIndex = currentLevel.LevelNumber % 6 + 1;
             var ansCount = currentLevel.Answers.Count;
             
             GeneralGameplayScripts.instance.fixedLettersIndex = new List<int>();
-            for (int i = 0; i < bonzaAns; i++)
+            for (int i = 0; i < fixedLetterCount; i++)
             {
-                if (bonzaLetterPageInterval + (i*ansCount) < currentLevel.CharList.Count)
+                if (firstFixedIndex + (i*ansCount) < currentLevel.CharList.Count)
                 {
-                    GeneralGameplayScripts.instance.fixedLettersIndex.Add(bonzaLetterPageInterval + (i*ansCount));
+                    GeneralGameplayScripts.instance.fixedLettersIndex.Add(firstFixedIndex + (i*ansCount));
                 }
             }
         }
@@ -144,7 +144,7 @@ public class LevelScript
         }
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.BonzaMode)
         {
-            GeneralGameplayScripts.instance.bonzaQuestion.text = (System.Collections.Fa.faConvert((currentLevel.Question)));
+            GeneralGameplayScripts.instance.bonzaQuestion.text = System.Collections.Fa.faConvert(currentLevel.Question);
         }
         // The threshold is the squared distance between the first two donut slots, since
         // CalcDistance skips the square root. This needs at least two donuts.

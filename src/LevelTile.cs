@@ -47,7 +47,7 @@ public class LevelTile : MonoBehaviour
         set
         {
             _isLocked = value;
-            if (_isLocked == true)
+            if (_isLocked)
             {
                 Color temp;
                 // TryParseHtmlString writes the parsed colour into temp; the tile image and the
@@ -77,7 +77,7 @@ public class LevelTile : MonoBehaviour
             _isPresent = value;
             // Only the sprite changes, so a locked tile's symbol keeps the tint that IsLocked gave
             // it.
-            if (_isPresent == true)
+            if (_isPresent)
             {
                 symbol.sprite = presentSymbol;
                 symbol.gameObject.SetActive(true);
@@ -93,7 +93,7 @@ public class LevelTile : MonoBehaviour
         set
         {
             _isStory = value;
-            if (_isStory == true)
+            if (_isStory)
             {
                 symbol.sprite = storySymbol;
                 symbol.gameObject.SetActive(true);
@@ -109,7 +109,7 @@ public class LevelTile : MonoBehaviour
         set
         {
             _isWheel = value;
-            if (_isWheel == true)
+            if (_isWheel)
             {
                 symbol.sprite = wheelSymbol;
                 symbol.gameObject.SetActive(true);
@@ -128,7 +128,7 @@ public class LevelTile : MonoBehaviour
             // already applied stay.
             IsLocked = false;
             _isCurrentLevel = value;
-            if (_isCurrentLevel == true)
+            if (_isCurrentLevel)
             {
                 glow.SetActive(true); 
 
@@ -180,9 +180,9 @@ public class LevelTile : MonoBehaviour
     {
         // The tile starts at 20% of its prefab scale and grows back to full size over 0.4 seconds.
         Vector3 temp = transform.localScale;
-        Vector3 tempZero = new Vector3(temp.x * 0.2f, temp.y * 0.2f, temp.z * 0.2f);
+        Vector3 startScale = new Vector3(temp.x * 0.2f, temp.y * 0.2f, temp.z * 0.2f);
 
-        transform.localScale = tempZero;
+        transform.localScale = startScale;
         transform.DOScale(temp, 0.4f);
     }
 

@@ -143,8 +143,8 @@ public class OpponentScript : MonoBehaviour
                 Debug.Log("Score Chance: " + opponentParams[2]);
                 if (randChance < opponentParams[2] && timer <= totalTime && !OnlineGameplayScripts.instance.isPause)
                 {
-                    int randAny = Random.Range(0, remainingAnswers.Count);
-                    string selectedAnswer = remainingAnswers[randAny];
+                    int randIndex = Random.Range(0, remainingAnswers.Count);
+                    string selectedAnswer = remainingAnswers[randIndex];
                     opponentAnswers.Add(selectedAnswer);
                     OnlineGameplayScripts.instance.opponentScore += OnlineGameplayScripts.instance.CalculateScore(selectedAnswer);
                     OnlineGameplayScripts.instance.opponentScoreText.text = OnlineGameplayScripts.instance.opponentScore.ToString();

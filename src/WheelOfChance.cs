@@ -56,48 +56,42 @@ public class WheelOfChance : MonoBehaviour
         // coins, 15% for 40, and 35% each for 20 and 10.
         allPrizes = new PrizeItem[6];
 
-        var coin1 = new PrizeItem()
+        allPrizes[0] = new PrizeItem()
         {
             PrizeType = EnumHelpers.PrizeTypes.Coin,
             Amount = 100,
             Chance = 5,
         };
-        allPrizes[0] = coin1;
-        var coin2 = new PrizeItem()
+        allPrizes[1] = new PrizeItem()
         {
             PrizeType = EnumHelpers.PrizeTypes.Coin,
             Amount = 80,
             Chance = 10,
         };
-        allPrizes[1] = coin2;
-        var coin3 = new PrizeItem()
+        allPrizes[2] = new PrizeItem()
         {
             PrizeType = EnumHelpers.PrizeTypes.Coin,
             Amount = 60,
             Chance = 15,
         };
-        allPrizes[2] = coin3;
-        var coin4 = new PrizeItem()
+        allPrizes[3] = new PrizeItem()
         {
             PrizeType = EnumHelpers.PrizeTypes.Coin,
             Amount = 40,
             Chance = 30,
         };
-        allPrizes[3] = coin4;
-        var coin5 = new PrizeItem()
+        allPrizes[4] = new PrizeItem()
         {
             PrizeType = EnumHelpers.PrizeTypes.Coin,
             Amount = 20,
             Chance = 65,
         };
-        allPrizes[4] = coin5;
-        var coin6 = new PrizeItem()
+        allPrizes[5] = new PrizeItem()
         {
             PrizeType = EnumHelpers.PrizeTypes.Coin,
             Amount = 10,
             Chance = 100,
         };
-        allPrizes[5] = coin6;
 
         for (int i = 0; i < allPrizes.Length; ++i)
         {
@@ -167,27 +161,27 @@ public class WheelOfChance : MonoBehaviour
             // Lands somewhere inside the chosen slot: index 2 gives an angle from 120 to 179.
             float randomAngle = UnityEngine.Random.Range(index * 60, (index + 1) * 60 - 1);
             // The 1800 plus 360 adds six extra turns before the target so the spin looks long.
-            float randomAngle2 = (1800 + randomAngle) + 360 - wheel.transform.rotation.z;
+            float targetAngle = (1800 + randomAngle) + 360 - wheel.transform.rotation.z;
             Debug.Log("Random Angle: " + randomAngle);
 
             // Keeps the stop at least 7 degrees from a slot border so the pointer never sits on a
             // line. A remainder of 3 gets 4 added, moving it to 7. A remainder of 56 gets 3 taken
             // off, moving it to 53.
             float epsilon = 7f;
-            float remainder2 = randomAngle2 % 60;
+            float remainder = targetAngle % 60;
 
-            if (remainder2 < epsilon)
+            if (remainder < epsilon)
             {
-                randomAngle2 += (epsilon - remainder2);
+                targetAngle += (epsilon - remainder);
             }
-            else if (60 - remainder2 < epsilon)
+            else if (60 - remainder < epsilon)
             {
-                randomAngle2 -= (epsilon - (60 - remainder2));
+                targetAngle -= (epsilon - (60 - remainder));
             }
 
             // FastBeyond360 makes the wheel really turn past full circles instead of taking the
             // shortest path.
-            wheel.transform.DORotate(new Vector3(0, 0, randomAngle2), 5f, RotateMode.FastBeyond360).SetEase(Ease.OutSine).OnComplete(() =>
+            wheel.transform.DORotate(new Vector3(0, 0, targetAngle), 5f, RotateMode.FastBeyond360).SetEase(Ease.OutSine).OnComplete(() =>
             {
                 isRotating = false;
                 // isRotating is cleared before the reveal starts.
@@ -270,7 +264,7 @@ public class WheelOfChance : MonoBehaviour
     /// </summary>
     public IEnumerator AnimateFrameLights()
     {
-        while (wheelContainer.activeSelf == true)
+        while (wheelContainer.activeSelf)
         {
             foreach (var frameLight in frameLights)
             {
