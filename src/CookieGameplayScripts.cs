@@ -449,9 +449,9 @@ public class CookieGameplayScripts : MonoBehaviour
         // cellNumbers is a comma-separated list of grid cell numbers, for example "3,4,5".
         string[] cellsNumberArray = cellNumbers.Split(',');
 
-        foreach (var _cellNumber in cellsNumberArray)
+        foreach (var cellNumberText in cellsNumberArray)
         {
-            int cellNumber = int.Parse(_cellNumber);
+            int cellNumber = int.Parse(cellNumberText);
 
             CookieTile tile = TileManager.instance.allTiles.FirstOrDefault(t => t.CellNumber == cellNumber);
 
@@ -486,9 +486,9 @@ public class CookieGameplayScripts : MonoBehaviour
         // Fa.faConvert while word keeps the raw characters used for matching.
         word = string.Empty;
 
-        foreach (var _char in charList)
+        foreach (var letter in charList)
         {
-            word += _char;
+            word += letter;
         }
         currentWordText.text = Fa.faConvert(word);
     }

@@ -217,19 +217,19 @@ public class GeneralGameplayScripts : MonoBehaviour
     }
     public void PlaceOtherLettersRandom()
     {
-        List<int> indexCount = currentPattern.DonutCellNumbers;
+        List<int> donutCellNumbers = currentPattern.DonutCellNumbers;
         // For a centred pivot, rect.x is -width/2, so doubling its absolute value gives the full
         // width. The Donut container's size is used even in Bonza mode.
         float panelWidth = Mathf.Abs(donutContainer.transform.GetComponent<RectTransform>().rect.x * 2);
         float panelHeight = Mathf.Abs(donutContainer.transform.GetComponent<RectTransform>().rect.y * 2);
 
-        for (int i = 0; i < indexCount.Count; i++)
+        for (int i = 0; i < donutCellNumbers.Count; i++)
         {
             if (!fixedLettersIndex.Contains(i))
             {
                 // x is cellWidth * col - width/2 and y is cellHeight * row + height/2. This places
                 // column 1 and row -1 one cell in from the top-left corner of the container.
-                Vector3 pos = new Vector3((panelWidth / gridCellCount) * GetColNum(indexCount[i]) - (panelWidth / 2), (panelHeight / gridCellCount) * GetRowNum(indexCount[i]) + (panelHeight / 2), -1);
+                Vector3 pos = new Vector3((panelWidth / gridCellCount) * GetColNum(donutCellNumbers[i]) - (panelWidth / 2), (panelHeight / gridCellCount) * GetRowNum(donutCellNumbers[i]) + (panelHeight / 2), -1);
                 var donutObject = Instantiate(donut, pos, Quaternion.identity);
                 if (donutSprite != null)
                 {
@@ -249,7 +249,7 @@ public class GeneralGameplayScripts : MonoBehaviour
 
     public void PlaceFixedLetters()
     {
-        List<int> indexCount = currentPattern.DonutCellNumbers;
+        List<int> donutCellNumbers = currentPattern.DonutCellNumbers;
         float panelWidth = Mathf.Abs(donutContainer.transform.GetComponent<RectTransform>().rect.x * 2);
         float panelHeight = Mathf.Abs(donutContainer.transform.GetComponent<RectTransform>().rect.y * 2);
         // A -1 in the list marks a level with no pre-placed letters.
@@ -259,7 +259,7 @@ public class GeneralGameplayScripts : MonoBehaviour
         }
         foreach (var index in fixedLettersIndex)
         {
-            Vector3 pos = new Vector3((panelWidth / gridCellCount) * GetColNum(indexCount[index]) - (panelWidth / 2), (panelHeight / gridCellCount) * GetRowNum(indexCount[index]) + (panelHeight / 2), -1);
+            Vector3 pos = new Vector3((panelWidth / gridCellCount) * GetColNum(donutCellNumbers[index]) - (panelWidth / 2), (panelHeight / gridCellCount) * GetRowNum(donutCellNumbers[index]) + (panelHeight / 2), -1);
             var donutObject = Instantiate(donut, pos, Quaternion.identity);
             if (donutSprite != null)
             {
@@ -298,13 +298,13 @@ public class GeneralGameplayScripts : MonoBehaviour
     string GetRandomIncorrectLetter(int currentIndex)
     {
         bool retry = true;
-        string r = string.Empty;
-        int c = 0;
-        while (retry == true)
+        string letter = string.Empty;
+        int letterIndex = 0;
+        while (retry)
         {
-            c = Random.Range(0, tempCharList.Count);
-            r = tempCharList[c];
-            if (charList[currentIndex] != r)
+            letterIndex = Random.Range(0, tempCharList.Count);
+            letter = tempCharList[letterIndex];
+            if (charList[currentIndex] != letter)
             {
                 retry = false;
             }
@@ -317,8 +317,8 @@ public class GeneralGameplayScripts : MonoBehaviour
                 retry = false;
             }
         }
-        tempCharList.RemoveAt(c);
-        return r;
+        tempCharList.RemoveAt(letterIndex);
+        return letter;
     }
 
 
@@ -370,7 +370,7 @@ public class GeneralGameplayScripts : MonoBehaviour
                             angle += 90;
                         }
 
-                        var arrowObject = (GameObject)Instantiate(arrow, pos, Quaternion.Euler(0, 0, angle));
+                        var arrowObject = Instantiate(arrow, pos, Quaternion.Euler(0, 0, angle));
                         arrowObject.transform.SetParent(donutContainer.transform, false);
                         arrowList.Add(arrowObject);
                     }
@@ -458,9 +458,9 @@ public class GeneralGameplayScripts : MonoBehaviour
 
     IEnumerator HappyCharacter()
     {
-        happyCharacterFace.gameObject.SetActive(true);
+        happyCharacterFace.SetActive(true);
         yield return new WaitForSeconds(1);
-        happyCharacterFace.gameObject.SetActive(false);
+        happyCharacterFace.SetActive(false);
     }
 
     IEnumerator LevelFinish()
@@ -498,7 +498,6 @@ public class GeneralGameplayScripts : MonoBehaviour
                 // The group is matched by position. The counter'th piece of the spelled word goes
                 // to the counter'th correct cell.
                 var firstDonut = donutGroup[counter];
-                int changedIndex = firstDonut.Index;
                 if (!donutList[correctIndex - 1].Isfixed)
                 {
                     SwapDonutPositions(firstDonut, donutList[correctIndex - 1]);
@@ -533,7 +532,7 @@ public class GeneralGameplayScripts : MonoBehaviour
         }
         // The level ends only when every piece is locked. Hint buttons are disabled before the
         // finish animation.
-        if (donutList.TrueForAll(d => d.Isfixed == true))
+        if (donutList.TrueForAll(d => d.Isfixed))
         {
             HintScript.instance.DisableHintButtons();
             StartCoroutine(LevelFinish());
@@ -616,7 +615,7 @@ public class GeneralGameplayScripts : MonoBehaviour
     public void DisableAllOtherDrags(Donut currentDonut)
     {
         // Pieces are matched by Index, so the dragged piece itself keeps its drag enabled.
-        var drags = donutList.Where(d => d.Index != currentDonut.Index).ToList().Select(d => d.GetComponent<DonutDrag>()).ToList();
+        var drags = donutList.Where(d => d.Index != currentDonut.Index).Select(d => d.GetComponent<DonutDrag>()).ToList();
         foreach (var item in drags)
         {
             item.OnDisable();
@@ -626,7 +625,7 @@ public class GeneralGameplayScripts : MonoBehaviour
     public void EnableAllDrags()
     {
         // Only unlocked pieces get dragging back.
-        var drags = donutList.Where(d => d.Isfixed == false).Select(d => d.GetComponent<DonutDrag>()).ToList();
+        var drags = donutList.Where(d => !d.Isfixed).Select(d => d.GetComponent<DonutDrag>()).ToList();
         foreach (var item in drags)
         {
             item.EnableDrag();

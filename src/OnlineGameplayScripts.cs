@@ -138,7 +138,6 @@ public class OnlineGameplayScripts : MonoBehaviour
     /// </summary>
     public bool CheckForCorrectAnswer()
     {
-        List<CookieLevel> allLevels = new List<CookieLevel>();
         Sprite sprite = wrongCookieSprite;
         // The hint button stays off until a tile animation finishes and CheckForRemainingAnswers
         // turns it back on.
@@ -248,7 +247,7 @@ public class OnlineGameplayScripts : MonoBehaviour
         float currentFillAmount = playerScoreBar.GetComponent<Image>().fillAmount;
         // The player's share of the combined score, e.g. 30 to 20 gives 0.6. With both scores zero
         // this is 0/0.
-        float newFillAmount = (float)playerScore / (float)(playerScore + opponentScore);
+        float newFillAmount = (float)playerScore / (playerScore + opponentScore);
         var diff = newFillAmount - currentFillAmount;
         // Five steps 0.05 s apart; the last step sets the whole gap, so the bar ends at
         // newFillAmount.
@@ -258,7 +257,7 @@ public class OnlineGameplayScripts : MonoBehaviour
             yield return new WaitForSeconds(0.05f);
         }
         Color myColor;
-        bool success = ColorUtility.TryParseHtmlString("#FFFFFFFF", out myColor);
+        ColorUtility.TryParseHtmlString("#FFFFFFFF", out myColor);
         // Lead thresholds: at least 1.4 times the opponent is bright green, 1.2 times is light
         // green, at most 0.6 times is red, at most 0.8 times is light red, otherwise white.
         // Stronger bands are tested first so they take precedence.
@@ -283,11 +282,8 @@ public class OnlineGameplayScripts : MonoBehaviour
 
     public int CalculateScore(string word)
     {
-        int result = 5;
-        // Score is (length + 3) × length, e.g. 3 letters gives 18, 5 letters gives 40; the initial
-        // 5 is always overwritten.
-        result = (word.Length + 3) * word.Length;
-        return result;
+        // Score is (length + 3) × length, e.g. 3 letters gives 18, 5 letters gives 40.
+        return (word.Length + 3) * word.Length;
     }
 
     public void UpdateCurrentWord(List<char> charList)
@@ -374,7 +370,7 @@ public class OnlineGameplayScripts : MonoBehaviour
         LineRendererCookie.instance.archivedVertices.Clear();
         LineRendererCookie.instance.EnableDrag();
         Color myColor;
-        bool success = ColorUtility.TryParseHtmlString("#FFFFFFFF", out myColor);
+        ColorUtility.TryParseHtmlString("#FFFFFFFF", out myColor);
         plate.color = myColor;
     }
 
@@ -414,7 +410,7 @@ public class OnlineGameplayScripts : MonoBehaviour
         SetUiElements();
         isPause = false;
         Color myColor;
-        bool success = ColorUtility.TryParseHtmlString("#FFFFFFFF", out myColor);
+        ColorUtility.TryParseHtmlString("#FFFFFFFF", out myColor);
         plate.color = myColor;
     }
 

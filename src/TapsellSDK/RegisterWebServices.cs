@@ -222,8 +222,8 @@ class RegisterWebServices : MonoBehaviour
         loginInput.Password = GameManager.instance.player.Password;
         loginInput.Version = float.Parse(UnityEngine.Application.version, System.Globalization.CultureInfo.InvariantCulture);
 
-        var webServiceSignUp = RequestManager.GetWebService(WebServiceRepository.WebServiceName.Login);
-        RequestManager.SendRequest(loginInput, webServiceSignUp, OnGetUserTokenFinished);
+        var webServiceLogin = RequestManager.GetWebService(WebServiceRepository.WebServiceName.Login);
+        RequestManager.SendRequest(loginInput, webServiceLogin, OnGetUserTokenFinished);
 
     }
     static void OnGetUserTokenFinished(HTTPRequest originalrequest, HTTPResponse response)
@@ -233,10 +233,10 @@ class RegisterWebServices : MonoBehaviour
             var resultJson = JObject.Parse(response.DataAsText);
             if (!RequestManager.HasError(resultJson))
             {
-                var registerResult = JsonConvert.DeserializeObject<LoginResult>(response.DataAsText);
+                var loginResult = JsonConvert.DeserializeObject<LoginResult>(response.DataAsText);
                 // The token is stored before GetInitialData, so any request sent through
                 // SendRequest after this point carries it.
-                GameManager.instance.playerExtra.UserToken = registerResult.UserToken;
+                GameManager.instance.playerExtra.UserToken = loginResult.UserToken;
                 GameManager.instance.player.Save();
                 InitialDataWebServices.GetInitialData();
             }
@@ -457,8 +457,8 @@ class RegisterWebServices : MonoBehaviour
             Version = float.Parse(UnityEngine.Application.version, System.Globalization.CultureInfo.InvariantCulture),
             ClientCode = GameManager.instance.CheckClientCode()
         };
-        var webServiceUpdate = RequestManager.GetWebService(WebServiceRepository.WebServiceName.Login);
-        RequestManager.SendRequest(loginInput, webServiceUpdate, OnLoginFinished);
+        var webServiceLogin = RequestManager.GetWebService(WebServiceRepository.WebServiceName.Login);
+        RequestManager.SendRequest(loginInput, webServiceLogin, OnLoginFinished);
     }
     static void OnLoginFinished(HTTPRequest originalrequest, HTTPResponse response)
     {
@@ -472,23 +472,23 @@ class RegisterWebServices : MonoBehaviour
                 return;
             }
 
-            var registerResult = JsonConvert.DeserializeObject<LoginResult>(response.DataAsText);
-            GameManager.instance.playerExtra.UserToken = registerResult.UserToken;
-            GameManager.instance.playerExtra.ReferralCode = registerResult.ReferralCode;
+            var loginResult = JsonConvert.DeserializeObject<LoginResult>(response.DataAsText);
+            GameManager.instance.playerExtra.UserToken = loginResult.UserToken;
+            GameManager.instance.playerExtra.ReferralCode = loginResult.ReferralCode;
 
             GameManager.instance.player.UserName = LoginPopup.instance.usernameText.BaseText;
             GameManager.instance.player.Password = LoginPopup.instance.passwordText.BaseText;
             // The server's coins, cookie count, registration date and last stages overwrite local
             // values, so logging in restores the account's saved progress over what this device
             // held.
-            GameManager.instance.player.CoinCount = registerResult.LastCoin;
-            GameManager.instance.player.BaghlavaCount = registerResult.Cookie;
-            GameManager.instance.player.RegistrationDate = registerResult.RegistrationDate;
-            GameManager.instance.SetLastStagesIds(registerResult.LastStages);
+            GameManager.instance.player.CoinCount = loginResult.LastCoin;
+            GameManager.instance.player.BaghlavaCount = loginResult.Cookie;
+            GameManager.instance.player.RegistrationDate = loginResult.RegistrationDate;
+            GameManager.instance.SetLastStagesIds(loginResult.LastStages);
             PlayerPrefs.SetInt(PlayerPrefsPrefixes.CupPrizeClaimedCount.ToString(), 9);
             // The episode number from the reply and a fixed tutorial state are written straight to
             // PlayerPrefs, outside the player object.
-            PlayerPrefs.SetInt("currentEpisode", registerResult.StoryEpisodeNumber);
+            PlayerPrefs.SetInt("currentEpisode", loginResult.StoryEpisodeNumber);
             PlayerPrefs.SetString("tutorialstate", "FinishedMenu");
             // The timestamp comes from UnbiasedTime rather than the device clock.
             TimeManager.WriteTimestamp("LastSpideyTimeNew", UnbiasedTime.Instance.Now());
