@@ -203,21 +203,21 @@ public class GameManager : MonoBehaviour
 
 	private void CalculateCookiesTest()
 	{
-		int first = 0;
+		int totalReward = 0;
 		string result = string.Empty;
 		for (int i = 499; i < 520; i++)
 		{
 			CookieLevel level = allCookieFaLevels[i];
-			int firstNum = (int)System.Math.Ceiling((decimal)level.Answers.Sum(a => a.Length) / 6);
+			int levelReward = (int)System.Math.Ceiling((decimal)level.Answers.Sum(a => a.Length) / 6);
 
-			result += "Cookie Reward For Level " + level.LevelNumber + ": " + firstNum + "\r\n";
+			result += "Cookie Reward For Level " + level.LevelNumber + ": " + levelReward + "\r\n";
 
 
-			first += firstNum;
+			totalReward += levelReward;
 
 		}
 
-		result += "Total Cookie Reward: " + first;
+		result += "Total Cookie Reward: " + totalReward;
 		Debug.Log(result);
 	}
 
@@ -274,18 +274,18 @@ public class GameManager : MonoBehaviour
 		// the player's own choices, so later loads follow the selected language.
 		SetFilePaths();
 
-		/// Donut Mode 1
+		// Donut Mode 1
 
 		allFaPatterns = LoadPatterns(EnumHelpers.GameplayModes.DonutMode_1);
 		allDonut1FaLevels = LoadDonutLevels(EnumHelpers.GameplayModes.DonutMode_1);
 		allDonut2FaLevels = LoadDonutLevels(EnumHelpers.GameplayModes.DonutMode_2);
 
 
-		/// BonzaMode
+		// BonzaMode
 		allBonzaFaLevels = LoadBonzaLevels();
 
 
-		/// CookieMode
+		// CookieMode
 		allCookieFaLevels = LoadCookieLevels();
 
 		player.DonutMode1Lang = donut1Lang;
@@ -364,7 +364,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
-	private void SetTestParameteres()
+	private void SetTestParameters()
 	{
 		PlayerPrefs.SetString("tutorialstate", string.Empty);
 	}
@@ -476,9 +476,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		// The mode must be Donut 1 or 2. Any other mode keeps the empty TextAsset created above.
-		var patterns = JsonConvert.DeserializeObject<List<Pattern>>(targetFile.text);
-
-		return patterns;
+		return JsonConvert.DeserializeObject<List<Pattern>>(targetFile.text);
 	}
 
 	public List<GeneralLevel> LoadDonutLevels(EnumHelpers.GameplayModes mode)
@@ -539,18 +537,14 @@ public class GameManager : MonoBehaviour
 	{
 		TextAsset targetFile = Resources.Load<TextAsset>(storyJsonPath);
 
-		var levels = JsonConvert.DeserializeObject<List<StoryNode>>(targetFile.text);
-
-		return levels;
+		return JsonConvert.DeserializeObject<List<StoryNode>>(targetFile.text);
 	}
 
 	public List<CookieLevel> LoadOnlineLevels()
 	{
 		TextAsset targetFile = Resources.Load<TextAsset>(onlineLevelsJsonPath);
 
-		var levels = JsonConvert.DeserializeObject<List<CookieLevel>>(targetFile.text);
-
-		return levels;
+		return JsonConvert.DeserializeObject<List<CookieLevel>>(targetFile.text);
 	}
 	#endregion
 	
@@ -831,20 +825,20 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void GetCookieLevelStatus()
 	{
-		string cookieFaLevelStatusString = ObscuredPrefs.GetString("cookieFaLevelStatus");
-		if (!string.IsNullOrEmpty(cookieFaLevelStatusString))
+		string cookieLevelStatusString = ObscuredPrefs.GetString("cookieFaLevelStatus");
+		if (!string.IsNullOrEmpty(cookieLevelStatusString))
 		{
-			cookieFaLevelStatus = JsonConvert.DeserializeObject<Dictionary<int, bool>>(cookieFaLevelStatusString);
+			cookieFaLevelStatus = JsonConvert.DeserializeObject<Dictionary<int, bool>>(cookieLevelStatusString);
 		}
 		else
 		{
 			cookieFaLevelStatus = new Dictionary<int, bool>();
 		} 
 		
-		  cookieFaLevelStatusString = ObscuredPrefs.GetString("cookieEnLevelStatus");
-		if (!string.IsNullOrEmpty(cookieFaLevelStatusString))
+		cookieLevelStatusString = ObscuredPrefs.GetString("cookieEnLevelStatus");
+		if (!string.IsNullOrEmpty(cookieLevelStatusString))
 		{
-			cookieEnLevelStatus = JsonConvert.DeserializeObject<Dictionary<int, bool>>(cookieFaLevelStatusString);
+			cookieEnLevelStatus = JsonConvert.DeserializeObject<Dictionary<int, bool>>(cookieLevelStatusString);
 		}
 		else
 		{
@@ -868,9 +862,9 @@ public class GameManager : MonoBehaviour
 			cookieLevelStatus.Add(levelNumber, status);
 		}
 
-		string cookieFaLevelStatusString = JsonConvert.SerializeObject(cookieLevelStatus);
-		string playerPrefs = "cookieFaLevelStatus".Replace("Fa", FaEn);
-		ObscuredPrefs.SetString(playerPrefs, cookieFaLevelStatusString);
+		string cookieLevelStatusString = JsonConvert.SerializeObject(cookieLevelStatus);
+		string prefKey = "cookieFaLevelStatus".Replace("Fa", FaEn);
+		ObscuredPrefs.SetString(prefKey, cookieLevelStatusString);
 	}
 	#endregion
 

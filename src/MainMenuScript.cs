@@ -283,8 +283,7 @@ public class MainMenuScript : MonoBehaviour
 	public IEnumerator LoadScene(string sceneName)
 	{
 		loadingPanel.SetActive(true);
-		var async = SceneManager.LoadSceneAsync(sceneName);
-		yield return async;
+		yield return SceneManager.LoadSceneAsync(sceneName);
 	}
 
 	public void LeaderBoardButtonClicked()		//called when ever user wants to go to leaderboard tab

@@ -274,7 +274,7 @@ public class TutorialScript : MonoBehaviour
         CookieHelpScript.instance.isTutorial = true;
         string talk = "بعضی وقتا یه کمک کوچیک چیز بدی نیست\n استفاده از راهنمایی تو این مرحله رایگانه\nپس با خیال راحت ازش استفاده کن";
         ActivateCharacterTalk(talk);
-        invisibleNextButton.onClick.AddListener((() =>
+        invisibleNextButton.onClick.AddListener(() =>
         {
             RemoveCharacterTalk();
             // The clone is made from cookieHintButton, but the hand points at the original button.
@@ -288,7 +288,7 @@ public class TutorialScript : MonoBehaviour
                 RemoveCharacterTalk();
                 cookieHintClone.gameObject.SetActive(false);
             });
-        }));
+        });
     }
     
     private void TutLoadCookieLevel_45()
@@ -318,7 +318,7 @@ public class TutorialScript : MonoBehaviour
             invisibleNextButton.onClick.AddListener(() =>
             {
                 RemoveCharacterTalk();
-                hintHand.gameObject.SetActive(true);
+                hintHand.SetActive(true);
                 // The three cookies are looked up by their letter code. The hand then traces a
                 // word through them in that order.
                 var cookie1 = LetterContainer.instance.allCookies.FirstOrDefault(c => c.Letter == 1582);
@@ -465,7 +465,7 @@ public class TutorialScript : MonoBehaviour
     }
 
 
-    private IEnumerator TutMenuLeaderBaord()
+    private IEnumerator TutMenuLeaderBoard()
     {
         // The wait lets the leaderboard screen finish opening before the character speaks.
         yield return new WaitForSeconds(1f);
@@ -543,13 +543,12 @@ public class TutorialScript : MonoBehaviour
         // "levelTutorialState" picks which text this level shows. "firstLevel6" is set by
         // TutFinishDonutLevel_5, "secondLevel6" when its prompt sends the player to the shop; any
         // other value shows nothing.
-        string progress = PlayerPrefs.GetString("levelTutorialState");
-        switch (progress)
+        switch (PlayerPrefs.GetString("levelTutorialState"))
         {
             case "firstLevel6":
                 string talk = "کار باز سخت شد... راهنمایی کلمه رو بزن";
                 ActivateCharacterTalk(talk);
-                invisibleNextButton.onClick.AddListener((() =>
+                invisibleNextButton.onClick.AddListener(() =>
                 {
                     RemoveCharacterTalk();
                     tutorialPanel.SetActive(true);
@@ -577,16 +576,16 @@ public class TutorialScript : MonoBehaviour
                             GeneralGameplayScripts.instance.BackToMainMenu();
                         });
                     });
-                }));
+                });
                 break;
 
             case "secondLevel6":
                 string talk2 = "اومدیم سرجای اولمون... این مرحله \nبرای اینجا یه کم سخته. \n'گویش' و 'فرهنگ' یادت بمونه.";
                 ActivateCharacterTalk(talk2);
-                invisibleNextButton.onClick.AddListener((() =>
+                invisibleNextButton.onClick.AddListener(() =>
                 {
                     RemoveCharacterTalk();
-                })); 
+                }); 
                 break;
         }
     }
@@ -807,10 +806,10 @@ public class TutorialScript : MonoBehaviour
         string talk =
             "توی این بخش، جواب یا جواب ها کلمات\nچهار حرفی هستند و باید با جا به جا کردن حروف\nکلمه مورد نظر رو بدست بیاری";
         ActivateCharacterTalk(talk);
-        invisibleNextButton.onClick.AddListener((() =>
+        invisibleNextButton.onClick.AddListener(() =>
         {
             RemoveCharacterTalk();
-            hintHand.gameObject.SetActive(true);
+            hintHand.SetActive(true);
             // Only the movable donuts are picked. This needs at least two of them; the hand
             // demonstrates a swap of the first two.
             List<Donut> donuts = GeneralGameplayScripts.instance.donutList.Where(d => !d.Isfixed).ToList();
@@ -818,7 +817,7 @@ public class TutorialScript : MonoBehaviour
             // Hint buttons are disabled for the first level so the player can only follow the
             // hand.
             HintScript.instance.DisableHintButtons(); //tutorial does not need hints
-        }));
+        });
     }
 
     private void TutMenuWelcome()
@@ -826,7 +825,7 @@ public class TutorialScript : MonoBehaviour
         tutorialPanel.SetActive(true);
         playButtonClone = Instantiate(playButton, tutorialContainer.transform, true);
         HintHandClick(playButtonClone.gameObject, 0, true, 0, 0);
-        playButtonClone.onClick.AddListener((() =>
+        playButtonClone.onClick.AddListener(() =>
         {
             RemoveCharacterTalk();
             playButtonClone.gameObject.SetActive(false);
@@ -837,7 +836,7 @@ public class TutorialScript : MonoBehaviour
             string talk =
                 "بازی بخش های مختلفی داره که \nاز این صفحه قابل انتخابه...\n همونطور که میبینی الان فقط بخش مربا باز هست";
             ActivateCharacterTalk(talk);
-            modeSelectButton_2.onClick.AddListener((() =>
+            modeSelectButton_2.onClick.AddListener(() =>
             {
                 tutorialPanel.SetActive(false);
                 HideHintHand();
@@ -847,8 +846,8 @@ public class TutorialScript : MonoBehaviour
                 // Setting this state ends the welcome. Later menu loads skip to the "promptShop"
                 // check or show nothing.
                 PlayerPrefs.SetString("tutorialstate", "welcomeFinished");
-            }));
-        }));
+            });
+        });
         
         Character.SetActive(true);
         // The greeting is set after the listeners and again through Fa.faConvert, like every other
@@ -861,19 +860,19 @@ public class TutorialScript : MonoBehaviour
         
         string talk = "بعضی وقتا ممکنه کلمه معناداری بسازی \nکه البته جزو جوابای اون مرحله نباشه. \nاما نگران نباش ما امتیاز اونها \nرو هم بهت میدیم.";
         ActivateCharacterTalk(talk);
-        invisibleNextButton.onClick.AddListener((() =>
+        invisibleNextButton.onClick.AddListener(() =>
         {
             
             talk = "وقتی امتیازت در کلمات اضافی به اندازه\r\nکافی رسید میتونی با زدن روی دکمه، \r\nجایزه ات رو دریافت کنی";
             ActivateCharacterTalk(talk);
-            invisibleNextButton.onClick.AddListener((() =>
+            invisibleNextButton.onClick.AddListener(() =>
             {
                 RemoveCharacterTalk();
                 // The counter text is only refreshed after the player has read both explanation
                 // steps.
                 CupDummyAnswer.instance.SetCounterText();
-            }));
-        }));
+            });
+        });
     }
 
     private void RemoveCharacterTalk()
@@ -903,7 +902,7 @@ public class TutorialScript : MonoBehaviour
         // All hand tweens share the "hintHand" id, so this one Kill stops both the pulse and the
         // drag sequences.
         DOTween.Kill("hintHand");
-        hintHand.gameObject.transform.rotation = handRotation;
+        hintHand.transform.rotation = handRotation;
         hintHand.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
     }
 
@@ -922,7 +921,7 @@ public class TutorialScript : MonoBehaviour
         var hintObjRect = hintObject.transform as RectTransform;
         
         if (rotationDegree != 0f)
-            hintHand.gameObject.transform.RotateAround(hintObjRect.transform.position,
+            hintHand.transform.RotateAround(hintObjRect.position,
                 Vector3.forward, rotationDegree);
 
         float offsetHand = 0f;
@@ -932,8 +931,8 @@ public class TutorialScript : MonoBehaviour
         if (isFar)
             offsetHand = ((hintObjRect.rect.width * hintObjRect.localScale.x)) / 4;
         
-        hintHand.gameObject.transform.localPosition = new Vector3(hintObjRect.localPosition.x + offsetHand + offsetX,
-            hintObjRect.localPosition.y - offsetHand + offsetY, hintHand.gameObject.transform.position.z);
+        hintHand.transform.localPosition = new Vector3(hintObjRect.localPosition.x + offsetHand + offsetX,
+            hintObjRect.localPosition.y - offsetHand + offsetY, hintHand.transform.position.z);
         
         var handScale = hintHand.transform.localScale;
         // The hand pulses to 1.5x its reset size, for example 0.3 to 0.45, and back every 0.5 s.
@@ -941,7 +940,7 @@ public class TutorialScript : MonoBehaviour
         var endValue = new Vector3(handScale.x * 1.5f, handScale.y * 1.5f, 0f);
         hintHand.transform.DOScale(endValue, 0.5f).SetEase(Ease.Linear)
             .SetLoops(-1, LoopType.Yoyo).SetId("hintHand");
-        hintHand.gameObject.SetActive(true);
+        hintHand.SetActive(true);
     }
 
     private void HintHandMove(Vector3 p1, Vector3 p2)
@@ -984,7 +983,7 @@ public class TutorialScript : MonoBehaviour
 
     public void HideHintHand()
     {
-        hintHand.gameObject.SetActive(false);
+        hintHand.SetActive(false);
     }
 
     private void HintAtNextLevelButton()
