@@ -17,8 +17,8 @@ public class AskFriendScript : MonoBehaviour
     public string ScreenshotName = "screenshot.png";
     public void AskFriend()
     {
-        var _Utils = gameObject.AddComponent<Utils>();
-        _Utils.ShareImageTelegram();
+        var utils = gameObject.AddComponent<Utils>();
+        utils.ShareImageTelegram();
 
     }
     public void ShareScreenshotWithText(string text)
@@ -88,26 +88,26 @@ public class AskFriendScript : MonoBehaviour
         yield return new WaitForEndOfFrame();
 
         Texture2D screenshot = new Texture2D((int)width, (int)height, TextureFormat.ARGB32, false);
-        screenshot.ReadPixels(new Rect(0, 0, (float)width, (float)height), 0, 0, false);
+        screenshot.ReadPixels(new Rect(0, 0, width, height), 0, 0, false);
         screenshot.Apply();
         Save_Screenshot(screenshot);
     }
     void Save_Screenshot(Texture2D screenshot)
     {
-        var ss = Application.persistentDataPath + "/" + DateTime.Now.ToString("dd-MM-yyyy_HH:mm:ss") + "_" + ScreenshotName;
+        var screenshotPath = Application.persistentDataPath + "/" + DateTime.Now.ToString("dd-MM-yyyy_HH:mm:ss") + "_" + ScreenshotName;
 
         // WriteAllBytes is synchronous, so the file already exists when DelayedShare_Image starts,
         // and sharing happens on its first check.
-        File.WriteAllBytes(ss, screenshot.EncodeToPNG());
+        File.WriteAllBytes(screenshotPath, screenshot.EncodeToPNG());
         Destroy(screenshot);
-        StartCoroutine(DelayedShare_Image(ss));
+        StartCoroutine(DelayedShare_Image(screenshotPath));
     }
     public void Clear_SavedScreenShots()
     {
         string dir = Application.persistentDataPath;
         DirectoryInfo info = new DirectoryInfo(dir);
         // Deletes every .png in persistentDataPath, including files this class did not write.
-        FileInfo[] fileInfo = info.GetFiles("*" + "" + ".png");
+        FileInfo[] fileInfo = info.GetFiles("*.png");
         foreach (FileInfo file in fileInfo)
         {
             File.Delete(file.FullName);

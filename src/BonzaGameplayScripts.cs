@@ -25,8 +25,8 @@ public class BonzaGameplayScripts : MonoBehaviour
 
         if (GameManager.instance.player.BonzaModeLang == EnumHelpers.Lang.Fa)
         {
-            // The level source follows the player's language for this mode, which line 36 then
-            // copies into selectedLang.
+            // The level source follows the player's language for this mode, which is then copied
+            // into selectedLang below.
             allBonzaLevels = GameManager.instance.allBonzaFaLevels;
         }
         else

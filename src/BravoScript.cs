@@ -16,14 +16,14 @@ public class BravoAnimation : MonoBehaviour
     {
         // Second value from ScaleHelper.GenerateScales is the target scale; scaleMultiplier must
         // be set before the object is enabled.
-        var initialScale = ScaleHelper.GenerateScales(transform.localScale, scaleMultiplier, 2)[1];
-        var scaleBeforeAnimation = new Vector3(initialScale.x * 0.2f, initialScale.y * 0.2f, 1);
+        var targetScale = ScaleHelper.GenerateScales(transform.localScale, scaleMultiplier, 2)[1];
+        var scaleBeforeAnimation = new Vector3(targetScale.x * 0.2f, targetScale.y * 0.2f, 1);
         transform.localScale = scaleBeforeAnimation;
-        this.transform.DOScale(initialScale, 0.5f).SetEase(Ease.OutBack).OnComplete(
+        this.transform.DOScale(targetScale, 0.5f).SetEase(Ease.OutBack).OnComplete(
             () =>
             {
                 // Tweening to the current scale only serves as a 0.7 s hold before destruction.
-                this.transform.DOScale(initialScale, 0.7f).OnComplete(() =>
+                this.transform.DOScale(targetScale, 0.7f).OnComplete(() =>
                 {
                     Destroy(this.gameObject);
                 });

@@ -54,7 +54,6 @@ public class JellyColumn : MonoBehaviour
         // Needs an exact float match with the local y the column was snapped to. If nothing
         // matches, FirstOrDefault returns a default pair whose key is 0, and the tile with Index 0
         // becomes active.
-        var result = JellyContainer.instance.referenceYs.FirstOrDefault(r => r.Value == this.transform.localPosition.y).Key;
-        return result;
+        return JellyContainer.instance.referenceYs.FirstOrDefault(r => r.Value == this.transform.localPosition.y).Key;
     }
 }

@@ -134,13 +134,13 @@ public class LineRendererCookie : MonoBehaviour
             LineRenderer.Reset();
             startVertex = new Vector3(inputObject.transform.position.x, inputObject.transform.position.y, 0f);
 
-            this.flrProps.Radius = 0.05f;
-            this.flrProps.LineJoin = FastLineRendererLineJoin.Round;
+            flrProps.Radius = 0.05f;
+            flrProps.LineJoin = FastLineRendererLineJoin.Round;
             pickedObjects.Add(inputObject);
-            archivedVertices.Add(this.startVertex);
+            archivedVertices.Add(startVertex);
             GameManager.instance.PlayCookieChooseCookieClip();
 
-            this.isDragStarted = true;
+            isDragStarted = true;
             UpdateCurrentWord();
             inputObject.transform.DOScale(LetterContainer.instance.largeCookieScale, 0.2f);
         }

@@ -93,8 +93,8 @@ public class OnlineHelpScript : MonoBehaviour
             {
                 // Each letter takes a different tile, so repeated letters light separate tiles;
                 // with no free tile, null is added.
-                var allLetters = LetterContainer.instance.allCookies.FirstOrDefault(c => c.Letter == letter && !allFoundCookies.Contains(c));
-                allFoundCookies.Add(allLetters);
+                var matchingCookie = LetterContainer.instance.allCookies.FirstOrDefault(c => c.Letter == letter && !allFoundCookies.Contains(c));
+                allFoundCookies.Add(matchingCookie);
             }
             HighLightFoundCookies();
         }

@@ -85,8 +85,7 @@ public class Player
 		if (!String.IsNullOrEmpty(playerJson))
 		{
 			// Parse errors are not caught here; a bad stored string throws to the caller.
-			Player player = JsonConvert.DeserializeObject<Player>(playerJson);
-            return player;
+			return JsonConvert.DeserializeObject<Player>(playerJson);
 		}
 		else
 		{

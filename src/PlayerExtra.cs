@@ -33,8 +33,7 @@ public class PlayerExtra
         {
             if (!String.IsNullOrEmpty(playerJson))
             {
-                PlayerExtra player = JsonConvert.DeserializeObject<PlayerExtra>(playerJson);
-                return player;
+                return JsonConvert.DeserializeObject<PlayerExtra>(playerJson);
             }
             else
             {

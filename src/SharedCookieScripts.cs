@@ -23,11 +23,11 @@ public class SharedCookieScripts : MonoBehaviour
     // Show the rate popup
     public void ShowRatePopup()
     {
-        this.ratePanel.SetActive(true);
+        ratePanel.SetActive(true);
     }
     public void CloseRatePopup()
     {
-        this.ratePanel.SetActive(false);
+        ratePanel.SetActive(false);
     }
     public void RateYes()
     {

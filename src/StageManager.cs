@@ -31,8 +31,7 @@ public class StageManager : MonoBehaviour
         {
             filteredStages = stagePrefabs;
         }
-        var maxCount = filteredStages.Count;
-        var rand = Random.Range(0, maxCount);
+        var rand = Random.Range(0, filteredStages.Count);
         var createdStage = Instantiate(filteredStages[rand], stageContainer.transform, true);
         createdStage.SetActive(true);
         if (createdStage.name.ToLower().Contains("night"))

@@ -77,8 +77,7 @@ public class TileManager : MonoBehaviour
             if (cookieTile == null)
             {
 
-                var indexOffset = CalculateTilePosition(int.Parse(cellNumbers.Split(',')[j]), midAlign);
-                var tilePosition = indexOffset;
+                var tilePosition = CalculateTilePosition(int.Parse(cellNumbers.Split(',')[j]), midAlign);
                 var tileObj = Instantiate(tile, tilePosition, Quaternion.identity);
                 tileObj.transform.SetParent(gameObject.transform, false);
                 tileObj.GetComponent<CookieTile>().CellNumber = int.Parse(cellNumbers.Split(',')[j]);
@@ -99,7 +98,7 @@ public class TileManager : MonoBehaviour
         float width = GetComponent<RectTransform>().rect.x;
         float height = GetComponent<RectTransform>().rect.y;
 
-        var horizonalCellCount = 9;
+        var horizontalCellCount = 9;
         var verticalCellCount = 6;
 
         if (!CookieGameplayScripts.instance.levelScript.currentLevel.IsConnected)
@@ -107,18 +106,18 @@ public class TileManager : MonoBehaviour
             verticalCellCount = 5;
         }
 
-        var row = Mathf.CeilToInt(cellNumber / (float)horizonalCellCount);
-        var column = (cellNumber % horizonalCellCount);
+        var row = Mathf.CeilToInt(cellNumber / (float)horizontalCellCount);
+        var column = (cellNumber % horizontalCellCount);
         if (column == 0)
-            column = horizonalCellCount;
+            column = horizontalCellCount;
 
         float mid = 0f;
         if (midAlign)
-            mid = width / horizonalCellCount;
+            mid = width / horizontalCellCount;
 
         // Column 5 of 9 lands at x=0. Each step moves two cell widths, and midAlign adds one more
         // width.
-        float x = (column - ((float)horizonalCellCount / 2) - 0.5f) * (width / horizonalCellCount) * 2f + mid;
+        float x = (column - ((float)horizontalCellCount / 2) - 0.5f) * (width / horizontalCellCount) * 2f + mid;
         float y = (row - ((float)verticalCellCount / 2) - 0.5f) * (height / verticalCellCount) * 2f;
         return new Vector3(x, y, 0);
     }
@@ -131,17 +130,17 @@ public class TileManager : MonoBehaviour
         // letters, and so on. Answers longer than 12 letters lose their tail.
         for (int i = 0; i <= 11; i++)
         {
-            foreach (var column in CookieGameplayScripts.instance.levelScript.currentLevel.AnswersCellNumbers)
+            foreach (var answerCellNumbers in CookieGameplayScripts.instance.levelScript.currentLevel.AnswersCellNumbers)
             {
-                if (column.Split(',').Length > i)
-                    sortedCookieTiles.Add(allTiles.FirstOrDefault(t => t.CellNumber == int.Parse($"{ column.Split(',')[i] }")));
+                if (answerCellNumbers.Split(',').Length > i)
+                    sortedCookieTiles.Add(allTiles.FirstOrDefault(t => t.CellNumber == int.Parse(answerCellNumbers.Split(',')[i])));
             }
             if (includeKeyAnswers)
             {
-                foreach (var column in CookieGameplayScripts.instance.levelScript.currentLevel.KeyAnswersCellNumbers)
+                foreach (var answerCellNumbers in CookieGameplayScripts.instance.levelScript.currentLevel.KeyAnswersCellNumbers)
                 {
-                    if (column.Split(',').Length > i)
-                        sortedCookieTiles.Add(allTiles.FirstOrDefault(t => t.CellNumber == int.Parse($"{ column.Split(',')[i] }")));
+                    if (answerCellNumbers.Split(',').Length > i)
+                        sortedCookieTiles.Add(allTiles.FirstOrDefault(t => t.CellNumber == int.Parse(answerCellNumbers.Split(',')[i])));
                 }
             }
         }

@@ -25,8 +25,8 @@ public class Tools : MonoBehaviour
     public static void Save_Image(Texture2D image)
     {
         // Each screenshot overwrites the last one, so the newest image is shared.
-        string n = Application.persistentDataPath + "/shareImage.png";
-        File.WriteAllBytes(n, image.EncodeToPNG());
+        string path = Application.persistentDataPath + "/shareImage.png";
+        File.WriteAllBytes(path, image.EncodeToPNG());
     }
 
     public static void NativeShare_Image(string screenShotPath)

@@ -16,7 +16,7 @@ public class Vajeyab : MonoBehaviour
     public void FindWordMeaning()
     {
         string link = "https://www.vajehyab.com/?q=";
-        string newAnswer = link + WWW.EscapeURL(answer);
+        string url = link + WWW.EscapeURL(answer);
 
         InAppBrowser.DisplayOptions options;
 
@@ -24,6 +24,6 @@ public class Vajeyab : MonoBehaviour
         options.backButtonText = "بازگشت";
         options.pageTitle = "فرهنگ آقام";
 
-        InAppBrowser.OpenURL(newAnswer, options);
+        InAppBrowser.OpenURL(url, options);
     }
 }

@@ -22,7 +22,7 @@ namespace Menu_Scripts.Leaderboard
             // name.
             usernameText.text = leaderboardUser.DisplayName.StartsWith("User@")
                 ? "کاربر مهمان".faConvert()
-                : leaderboardUser.DisplayName.ToString().faConvert();
+                : leaderboardUser.DisplayName.faConvert();
             if (leaderboardUser.IsUser)
             {
                 var color = new Color();
