@@ -236,7 +236,7 @@ public class CookieGameplayScripts : MonoBehaviour
                     {
                         // Award is word length times 1.5 rounded down: a 5-letter key word gives 7
                         // coins, a 4-letter one gives 6.
-                        keyAnswerAward = Mathf.FloorToInt((word.Length * 1.5f));
+                        keyAnswerAward = Mathf.FloorToInt(word.Length * 1.5f);
                     }
                     StartCoroutine(RevealWord(answerCellNumbers, isKeyAnswer, keyAnswerAward));
                     // Only a key word paid here is stored, so a word found as a plain answer
@@ -543,22 +543,22 @@ public class CookieGameplayScripts : MonoBehaviour
 
     public List<int> GetSavedDiscovered()
     {
-        List<int> savedLetters = new List<int>();
+        List<int> cellNumbers = new List<int>();
 
         // Empty means nothing saved; splitting an empty string would give one empty entry that int
         // parsing rejects.
         if (!String.IsNullOrEmpty(savedDiscovered))
         {
 
-            string[] letters = savedDiscovered.Split(',');
+            string[] cellNumberTexts = savedDiscovered.Split(',');
 
-            foreach (var letter in letters)
+            foreach (var cellNumberText in cellNumberTexts)
             {
-                savedLetters.Add(Int32.Parse(letter));
+                cellNumbers.Add(Int32.Parse(cellNumberText));
             }
         }
 
-        return savedLetters;
+        return cellNumbers;
 
     }
 

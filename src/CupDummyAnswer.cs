@@ -82,7 +82,7 @@ public class CupDummyAnswer : MonoBehaviour
 
     public void SetCounterText()
     {
-        this.answerCounterText.text = counter.ToString().faConvert() + "<size=70>" + " / ".faConvert() + "</size>" + currentCupPrizeCount.ToString().faConvert();
+        answerCounterText.text = counter.ToString().faConvert() + "<size=70>" + " / ".faConvert() + "</size>" + currentCupPrizeCount.ToString().faConvert();
         var scaleToApply = new Vector3(initialScale.x * 1.3f, initialScale.y * 1.3f, initialScale.z * 1.3f);
         // Pulses 1.3x and back; both tweens start from the scale read on Awake, so it settles
         // even if SetCounterText is called again mid-pulse.
@@ -121,14 +121,14 @@ public class CupDummyAnswer : MonoBehaviour
 
     private IEnumerator AnimateCoins()
     {
-        this.coinContainer.SetActive(true);
-        for (int i = 0; i < this.coins.Count; i++)
+        coinContainer.SetActive(true);
+        for (int i = 0; i < coins.Count; i++)
         {
             coins[i].transform.position = gameObject.transform.position;
             coins[i].transform.DOMove(coinBox.position, 0.4f, false);
             yield return new WaitForSeconds(0.15f);
         }
-        this.coinContainer.SetActive(false);
+        coinContainer.SetActive(false);
 
         StartCoroutine(CoinBoxScript.instance.IncrementCoins(10, 0.5f));
 
@@ -154,11 +154,11 @@ public class CupDummyAnswer : MonoBehaviour
         // Missing or empty saved data gives an empty list rather than a null one.
         if (!string.IsNullOrEmpty(lastDummyAnswers))
         {
-             this.lastLevelDummyAnswers = JsonConvert.DeserializeObject<List<string>>(lastDummyAnswers);
+            lastLevelDummyAnswers = JsonConvert.DeserializeObject<List<string>>(lastDummyAnswers);
         }
         else
         {
-             this.lastLevelDummyAnswers = new List<string>();
+            lastLevelDummyAnswers = new List<string>();
         }
     }
     /// <summary>
@@ -166,14 +166,14 @@ public class CupDummyAnswer : MonoBehaviour
     /// </summary>
     public void SaveLastLevelDummyAnswers(string dummyAnswer)
     {
-        this.lastLevelDummyAnswers.Add(dummyAnswer);
-        string lastLevelDummyAnswersJson = JsonConvert.SerializeObject(this.lastLevelDummyAnswers);
+        lastLevelDummyAnswers.Add(dummyAnswer);
+        string lastLevelDummyAnswersJson = JsonConvert.SerializeObject(lastLevelDummyAnswers);
         ObscuredPrefs.SetString("lastLevelDummyAnswers", lastLevelDummyAnswersJson);
     }
     public void ResetLastLevelDummyAnswers()
     {
-        this.lastLevelDummyAnswers.Clear();
-        string lastLevelDummyAnswersJson = JsonConvert.SerializeObject(this.lastLevelDummyAnswers);
+        lastLevelDummyAnswers.Clear();
+        string lastLevelDummyAnswersJson = JsonConvert.SerializeObject(lastLevelDummyAnswers);
         ObscuredPrefs.SetString("lastLevelDummyAnswers", lastLevelDummyAnswersJson);
     }
 }

@@ -47,7 +47,7 @@ public class HintScript : MonoBehaviour
     public void LetterHint()
     {
         var helpModeIndicator = GameManager.instance.selectedMode + "HelpUsed";
-        var parameters = new System.Collections.Generic.Dictionary<string, object>
+        var parameters = new Dictionary<string, object>
         {
             {"LevelId",GeneralGameplayScripts.instance.levelScript.currentLevel.LevelNumber},
             {"HelpType","LetterHint"},
@@ -139,7 +139,7 @@ public class HintScript : MonoBehaviour
 
             GameManager.instance.PlayCookieRevealWordClip();
             var helpModeIndicator = GameManager.instance.selectedMode + "HelpUsed";
-            var parameters = new System.Collections.Generic.Dictionary<string, object>
+            var parameters = new Dictionary<string, object>
         {
             {"LevelId",GeneralGameplayScripts.instance.levelScript.currentLevel.LevelNumber},
             {"HelpType","WordHint"},
@@ -227,7 +227,7 @@ public class HintScript : MonoBehaviour
 
             GameManager.instance.PlayDonutHelpClip();
             var helpModeIndicator = GameManager.instance.selectedMode + "HelpUsed";
-            var parameters = new System.Collections.Generic.Dictionary<string, object>
+            var parameters = new Dictionary<string, object>
         {
             {"LevelId",GeneralGameplayScripts.instance.levelScript.currentLevel.LevelNumber},
             {"HelpType","MeaningHint"},
@@ -254,7 +254,7 @@ public class HintScript : MonoBehaviour
 
             GameManager.instance.PlayDonutHelpClip();
             var helpModeIndicator = GameManager.instance.selectedMode + "HelpUsed";
-            var parameters = new System.Collections.Generic.Dictionary<string, object>
+            var parameters = new Dictionary<string, object>
         {
             {"LevelId",GeneralGameplayScripts.instance.levelScript.currentLevel.LevelNumber},
             {"HelpType","ShuffleHint"},
@@ -274,7 +274,7 @@ public class HintScript : MonoBehaviour
         var notFixedDonuts = GeneralGameplayScripts.instance.donutList.Where(d => !d.Isfixed).ToList();
         // Swaps disjoint pairs. For example, 7 unfixed donuts give 3 swaps and leave one donut
         // untouched.
-        var swapCounts = Mathf.FloorToInt(notFixedDonuts.Count / 2);
+        var swapCounts = notFixedDonuts.Count / 2;
         for (int i = 0; i < swapCounts; i++)
         {
             // Random.Range with int arguments excludes the upper bound, so passing Count lets any

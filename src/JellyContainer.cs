@@ -74,18 +74,6 @@ public class JellyContainer : MonoBehaviour
         Vector2 dragChange = Camera.main.ScreenToWorldPoint(gesture.position) - Camera.main.ScreenToWorldPoint(dragStartPosition);
         JellyColumn selectedColumn = gesture.pickedObject.GetComponent<JellyColumn>();
 
-        JellyColumn nextColumn;
-        // columnIndex never reaches columnCounter, since the last column gets count minus one, so
-        // the first branch never runs.
-        if (selectedColumn.columnIndex == columnCounter)
-        {
-            nextColumn = allColumns[0];
-        }
-        else
-        {
-            nextColumn = allColumns.FirstOrDefault(c => c.columnIndex == selectedColumn.columnIndex + 1);
-        }
-
         // Slot keys run from -5 to 5. For a column of 4 tiles, ceil(4 / -2) = -2, so the top key
         // is -2 and the bottom key is -2 + 3 = 1.
         float topLimit = referenceYs.FirstOrDefault(r => r.Key == Mathf.CeilToInt(selectedColumn.CharList.Count / -2f)).Value;

@@ -69,7 +69,7 @@ public class LevelScript
     public void LoadLevel(int levelNumber, List<GeneralLevel> allselectedModeLevels, List<string> completedLevelsId)
     {
         StoryTeller.instance.CheckForStory(levelNumber);
-        var parameters = new System.Collections.Generic.Dictionary<string, object>
+        var parameters = new Dictionary<string, object>
         {
             {"Level",levelNumber+1  },
             {"GameMode",GameManager.instance.selectedMode.ToString()},
@@ -88,7 +88,7 @@ public class LevelScript
         }
 
         GeneralGameplayScripts.instance.txtLevelNumber.text = System.Collections.Fa.faConvert(string.Format("مرحله {0}", completedLevelsId.Count + 1));
-        GeneralGameplayScripts.instance.answers = currentLevel.Answers.Select(a => (a.Replace(" ", string.Empty))).ToList();
+        GeneralGameplayScripts.instance.answers = currentLevel.Answers.Select(a => a.Replace(" ", string.Empty)).ToList();
         GeneralGameplayScripts.instance.charList = currentLevel.CharList;
 
         if (GameManager.instance.selectedMode == EnumHelpers.GameplayModes.BonzaMode)

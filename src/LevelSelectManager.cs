@@ -151,7 +151,7 @@ public class LevelSelectManager : MonoBehaviour
         currentModeSeasonNames = GetSeasonNames();
 
         // Donut mode 1 shows a fixed total of 20 until the player passes level 400.
-        int AllSeasonNumber = maxSeasonNumber + 1;
+        int seasonCount = maxSeasonNumber + 1;
         if (selectedMode == EnumHelpers.GameplayModes.DonutMode_1)
         {
             if (currentLevelNumber > 400)
@@ -159,16 +159,16 @@ public class LevelSelectManager : MonoBehaviour
                 // Rounds up to the next multiple of five; season index 22 gives 23 % 5 = 3 and a
                 // total of 25, while index 24 gives 0 and a total of 30.
                 int remainingSeasonNumber = (seasonNumber + 1) % 5;
-                AllSeasonNumber = (seasonNumber + 1) + (5 - remainingSeasonNumber);
+                seasonCount = (seasonNumber + 1) + (5 - remainingSeasonNumber);
             }
             else
             {
-                AllSeasonNumber = 20;
+                seasonCount = 20;
             }
         }
         // The season total is formatted into the label and passed through Fa.faConvert, like the
         // other shown text.
-        SeasonCountText.text = Fa.faConvert(string.Format("تعداد فصل ها {0} : ", AllSeasonNumber));
+        SeasonCountText.text = Fa.faConvert(string.Format("تعداد فصل ها {0} : ", seasonCount));
 
         StartCoroutine(levelTilesGeneratorCoroutine);
     }
@@ -289,7 +289,7 @@ public class LevelSelectManager : MonoBehaviour
 
         // Forward paging is also blocked when the current level lies in this season; e.g. current
         // 26 with season 1 gives 26 > 20 and 26 <= 40.
-        if (selectedSeason == maxSeasonNumber || ((currentLevelNumber > selectedSeason * 20 && currentLevelNumber <= (selectedSeason + 1) * 20)))
+        if (selectedSeason == maxSeasonNumber || (currentLevelNumber > selectedSeason * 20 && currentLevelNumber <= (selectedSeason + 1) * 20))
         {
             nextSeasonButton.interactable = false;
             next5SeasonButton.interactable = false;
