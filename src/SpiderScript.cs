@@ -34,7 +34,7 @@ public class SpiderScript : MonoBehaviour
 
     public bool IsSpideyTime()
     {
-        var start = new DateTime(1990, 1, 1);
+        var start = new DateTime(1990);
         var timestamp = TimeManager.ReadTimestamp("LastSpideyTimeNew",start);
         if(timestamp.Year == 1990)
         {

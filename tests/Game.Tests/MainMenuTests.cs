@@ -260,6 +260,17 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
+    public void WithNoStoredSpiderTimeTheFirstShopVisitShowsTheSpider()
+    {
+        PlayerPrefs.SetString("tutorialstate", "FinishedMenu");
+        StartGame();
+        Run("call MainMenuScript.ShopButtonClicked", "wait 3");
+        Assert.Contains("Canvas/Spider", GameHost.Show());
+        Tap("Spider");
+        Assert.Equal(25, Player.CoinCount);
+    }
+
+    [Fact]
     public void EnergyCountsEachMinuteSinceTheStoredTimeOnce()
     {
         TimeManager.WriteTimestamp("energytimer", DateTime.Now.AddMinutes(-5.5));
